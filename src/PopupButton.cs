@@ -1,7 +1,5 @@
 namespace peldador.MedievalToyWars.Views
 {
-    using peldador.MedievalToyWars.InterfaceElements;
-    using peldador.tk2d;
     using UnityEngine;
 
     public class PopupButton : MonoBehaviour

@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace peldador.MedievalToyWars.Views
+{
+    public enum PopupType
+    {
+        SimpleMessage,
+        TwoButtons,
+        ThreeButtons
+    }
+
+    /// <summary>Each size is the popup's width, in the background's dimensions.</summary>
+    public enum PopupSizes
+    {
+        Tiny = 500,
+        Medium = 700
+    }
+
+    public enum SubviewPosition
+    {
+        Top,
+        Bottom
+    }
+
+    /// <summary>What a PopupView shows: its type, width, text, buttons and subviews.</summary>
+    public class PopupDatapack
+    {
+        private readonly Dictionary<SubviewPosition, Subview> mSubviews = new Dictionary<SubviewPosition, Subview>();
+
+        public PopupDatapack(PopupType type, PopupSizes size, string text, params ButtonDefinition[] buttons)
+        {
+            PopupType = type;
+            Width = (int)size;
+            Text = text;
+            Buttons = buttons;
+        }
+
+        public PopupType PopupType { get; private set; }
+
+        public int Width { get; private set; }
+
+        public string Text { get; private set; }
+
+        public Action OnCloseAction { get; private set; }
+
+        public ButtonDefinition[] Buttons { get; private set; }
+
+        public bool HasSubview(SubviewPosition position)
+        {
+            return mSubviews.ContainsKey(position);
+        }
+
+        public Subview GetSubview(SubviewPosition position)
+        {
+            return mSubviews[position];
+        }
+
+        public class ButtonDefinition
+        {
+            /// <param name="respondsBackButton">Whether the back key runs this button's action.</param>
+            public ButtonDefinition(string title, Action actionToDo, bool respondsBackButton = false)
+            {
+                Title = title;
+                ActionToDo = actionToDo;
+                RespondsBackButton = respondsBackButton;
+            }
+
+            public string Title { get; private set; }
+
+            public Action ActionToDo { get; private set; }
+
+            public bool RespondsBackButton { get; private set; }
+        }
+
+        /// <summary>A view shown above or below the popup's text.</summary>
+        public class Subview
+        {
+            public GameObject View;
+            public float ZPosition;
+            public float BeforeMargin;
+            public float AfterMargin;
+
+            /// <summary>Runs when the popup has gone: the view goes with it.</summary>
+            public void OnClose()
+            {
+                UnityEngine.Object.Destroy(View);
+            }
+        }
+    }
+}

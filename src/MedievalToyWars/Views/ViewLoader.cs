@@ -1,0 +1,20 @@
+using UnityEngine;
+
+namespace peldador.MedievalToyWars.Views
+{
+    public enum ViewsNames
+    {
+        PopupView
+    }
+
+    /// <summary>Makes a view from its prefab, Prefabs/Views/NAME in Resources.</summary>
+    public class ViewLoader
+    {
+        public static readonly ViewLoader Instance = new ViewLoader();
+
+        public GameObject LoadView(ViewsNames name)
+        {
+            return Object.Instantiate(Resources.Load<GameObject>("Prefabs/Views/" + name));
+        }
+    }
+}

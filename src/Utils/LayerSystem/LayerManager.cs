@@ -1,0 +1,164 @@
+using System.Collections.Generic;
+using System.Linq;
+using peldador.NewToyWars.Destroyer;
+using UnityEngine;
+
+namespace peldador.Utils.LayerSystem
+{
+    /// <summary>
+    /// Keeps the stack of layers. A layer comes in with OnDataPackReceived, OnStart and
+    /// OnLayerEffectStarted(false), then OnLayerEffectFinished(false) after its show effect; it goes with
+    /// OnLayerEffectStarted(true), then OnLayerEffectFinished(true) after its removal effect. Touches go to
+    /// the top layer first and fall to the one below while not consumed, unless the layer shows a fade,
+    /// which keeps them from the layers below; the back key goes to the top layer.
+    /// </summary>
+    public class LayerManager : MonoSingleton<LayerManager>
+    {
+        public const float EffectDuration = 0.25f;
+
+        private readonly List<Layer> mLayers = new List<Layer>();
+
+        public LayerManager()
+        {
+            ListenInputs = true;
+        }
+
+        /// <summary>While false no layer gets input.</summary>
+        public bool ListenInputs { get; set; }
+
+        /// <summary>The layers, bottom to top.</summary>
+        public IEnumerable<GameObject> Layers
+        {
+            get { return mLayers.Select(layer => layer.Object); }
+        }
+
+        private bool InputAllowed
+        {
+            get { return ListenInputs && !mLayers.Any(layer => layer.EffectLeft > 0 && layer.BlocksInputDuringEffect); }
+        }
+
+        private void Awake()
+        {
+            gameObject.AddComponent<InputManager>();
+        }
+
+        public bool ShowsFade(GameObject layer)
+        {
+            return mLayers.Any(l => l.Object == layer && l.ShowFade);
+        }
+
+        public float GetCurrentMaxDepth()
+        {
+            return mLayers.Select(layer => layer.Object.GetComponent<Camera>()).Where(c => c != null).Select(c => c.depth).DefaultIfEmpty(0f).Max();
+        }
+
+        /// <param name="showFade">A dimming fade behind the layer that also keeps touches from the layers below.</param>
+        /// <param name="withEffect">Whether the layer comes in with a show effect or at once.</param>
+        /// <param name="blocksInputDuringEffect">Whether no layer gets input while this one's effect runs.</param>
+        public void AddLayerOnTop(GameObject layer, bool showFade = true, object dataPack = null, bool withEffect = true, bool blocksInputDuringEffect = true)
+        {
+            Camera layerCamera = layer.GetComponent<Camera>();
+            if (layerCamera != null)
+            {
+                layerCamera.depth = GetCurrentMaxDepth() + 1f;
+            }
+
+            Layer entry = new Layer { Object = layer, Receivable = layer.GetComponent<IInputReceivable>(), ShowFade = showFade, BlocksInputDuringEffect = blocksInputDuringEffect };
+            mLayers.Add(entry);
+            entry.Receivable.OnDataPackReceived(dataPack);
+            entry.Receivable.OnStart();
+            entry.Receivable.OnLayerEffectStarted(false);
+            if (withEffect)
+            {
+                entry.EffectLeft = EffectDuration;
+            }
+            else
+            {
+                entry.Receivable.OnLayerEffectFinished(false);
+            }
+        }
+
+        /// <summary>
+        /// Starts the layer's removal effect; once it ends the layer leaves the stack and, when asked,
+        /// is destroyed. A layer with a destroy method of its own (a pooled view) is never destroyed here:
+        /// it goes back through that method.
+        /// </summary>
+        /// <param name="showFade">Whether the fade stays behind the layer while it leaves.</param>
+        public void RemoveLayer(GameObject layer, bool showFade = true, bool destroy = true)
+        {
+            Layer entry = mLayers.FirstOrDefault(l => l.Object == layer && !l.Removing);
+            if (entry == null)
+            {
+                return;
+            }
+
+            entry.Removing = true;
+            entry.ShowFade &= showFade;
+            entry.DestroyWhenRemoved = destroy && layer.GetComponent<BaseObjectDestroyMethod>() == null;
+            entry.EffectLeft = EffectDuration;
+            entry.Receivable.OnLayerEffectStarted(true);
+        }
+
+        /// <summary>Takes the layer off the stack at once: no effect, no effect calls, nothing destroyed; its fade goes with it.</summary>
+        public void RemoveLayerInstantly(GameObject layer, bool showFade = true)
+        {
+            mLayers.RemoveAll(l => l.Object == layer);
+        }
+
+        public void OnTouch(Vector3 screenPosition, InputManager.TouchPhases touchPhase, int fingerId)
+        {
+            for (int i = mLayers.Count - 1; i >= 0 && InputAllowed; i--)
+            {
+                Layer layer = mLayers[i];
+                if (!layer.Removing && (layer.Receivable.OnTouch(screenPosition, touchPhase, fingerId) || layer.ShowFade))
+                {
+                    return;
+                }
+            }
+        }
+
+        public void OnEscapeKeyDown()
+        {
+            Layer top = mLayers.LastOrDefault(l => !l.Removing);
+            if (top != null && InputAllowed)
+            {
+                top.Receivable.OnEscapeKeyDown();
+            }
+        }
+
+        private void Update()
+        {
+            mLayers.RemoveAll(layer => layer.Object == null);
+            foreach (Layer layer in mLayers.Where(l => l.EffectLeft > 0).ToList())
+            {
+                layer.EffectLeft -= Time.deltaTime;
+                if (layer.EffectLeft > 0)
+                {
+                    continue;
+                }
+
+                if (layer.Removing)
+                {
+                    mLayers.Remove(layer);
+                }
+
+                layer.Receivable.OnLayerEffectFinished(layer.Removing);
+                if (layer.DestroyWhenRemoved)
+                {
+                    Destroy(layer.Object);
+                }
+            }
+        }
+
+        private class Layer
+        {
+            public GameObject Object;
+            public IInputReceivable Receivable;
+            public bool ShowFade;
+            public bool BlocksInputDuringEffect;
+            public bool Removing;
+            public bool DestroyWhenRemoved;
+            public float EffectLeft;
+        }
+    }
+}

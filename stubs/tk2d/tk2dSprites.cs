@@ -1,0 +1,121 @@
+// Stand-in for the 2D Toolkit plug-in's sprites: collections of sprite definitions, and sprites that
+// hold their collection, sprite, scale, colour and (sliced) dimensions and report their bounds. There is
+// no art here: a sprite that no collection holds is a blank definition of the sprite's placeholder size.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class tk2dSpriteDefinition
+{
+    public string name;
+    public Vector2 texelSize = new Vector2(0.01f, 0.01f);
+}
+
+public class tk2dSpriteCollectionData
+{
+    private static readonly Dictionary<string, tk2dSpriteCollectionData> sByName = new Dictionary<string, tk2dSpriteCollectionData>();
+
+    public string name;
+    public readonly List<tk2dSpriteDefinition> spriteDefinitions = new List<tk2dSpriteDefinition>();
+
+    /// <summary>The collection of that name; a blank one the first time it is asked for.</summary>
+    public static tk2dSpriteCollectionData Named(string name)
+    {
+        tk2dSpriteCollectionData collection;
+        if (!sByName.TryGetValue(name, out collection))
+        {
+            collection = sByName[name] = new tk2dSpriteCollectionData { name = name };
+        }
+
+        return collection;
+    }
+
+    public int GetSpriteIdByName(string spriteName)
+    {
+        int id = spriteDefinitions.FindIndex(d => d.name == spriteName);
+        if (id < 0)
+        {
+            spriteDefinitions.Add(new tk2dSpriteDefinition { name = spriteName });
+            id = spriteDefinitions.Count - 1;
+        }
+
+        return id;
+    }
+
+    public tk2dSpriteDefinition GetDefinition(int id)
+    {
+        while (spriteDefinitions.Count <= id)
+        {
+            spriteDefinitions.Add(new tk2dSpriteDefinition { name = "sprite" + spriteDefinitions.Count });
+        }
+
+        return spriteDefinitions[id];
+    }
+}
+
+public class tk2dBaseSprite : MonoBehaviour
+{
+    [SerializeField]
+    private string collection = "GUI";
+
+    [SerializeField]
+    private string sprite = "blank";
+
+    /// <summary>The placeholder art's size in world units at scale 1.</summary>
+    [SerializeField]
+    private Vector2 size = Vector2.one;
+
+    private tk2dSpriteCollectionData mCollection;
+    private int mSpriteId = -1;
+
+    public Vector3 scale = Vector3.one;
+    public Color color = Color.white;
+
+    public tk2dSpriteCollectionData Collection
+    {
+        get { return mCollection ?? (mCollection = tk2dSpriteCollectionData.Named(collection)); }
+    }
+
+    public int spriteId
+    {
+        get { return mSpriteId >= 0 ? mSpriteId : (mSpriteId = Collection.GetSpriteIdByName(sprite)); }
+    }
+
+    public tk2dSpriteDefinition CurrentSprite { get { return Collection.GetDefinition(spriteId); } }
+
+    public tk2dSpriteDefinition GetCurrentSpriteDef() { return CurrentSprite; }
+
+    public bool SetSprite(int newSpriteId)
+    {
+        mSpriteId = newSpriteId;
+        return true;
+    }
+
+    public bool SetSprite(string spriteName) { return SetSprite(Collection.GetSpriteIdByName(spriteName)); }
+
+    public bool SetSprite(tk2dSpriteCollectionData newCollection, string spriteName)
+    {
+        mCollection = newCollection;
+        return SetSprite(spriteName);
+    }
+
+    /// <summary>Local bounds, centred on the sprite's position.</summary>
+    public virtual Bounds GetBounds()
+    {
+        return new Bounds(Vector3.zero, new Vector3(size.x * scale.x, size.y * scale.y, 0));
+    }
+}
+
+public class tk2dSprite : tk2dBaseSprite
+{
+}
+
+public class tk2dSlicedSprite : tk2dBaseSprite
+{
+    public Vector2 dimensions = new Vector2(100, 100);
+
+    public override Bounds GetBounds()
+    {
+        Vector2 texel = CurrentSprite.texelSize;
+        return new Bounds(Vector3.zero, new Vector3(dimensions.x * texel.x * scale.x, dimensions.y * texel.y * scale.y, 0));
+    }
+}

@@ -1,0 +1,32 @@
+using System;
+using System.IO;
+using System.Linq;
+using peldador.Utils.LayerSystem;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts on a fresh engine with nothing saved, and plays through the host.</summary>
+public abstract class GameTest
+{
+    protected GameTest()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests"));
+        foreach (GameObject root in UnityEngine.Object.FindObjectsOfType<GameObject>().Where(go => go.transform.parent == null))
+        {
+            UnityEngine.Object.Destroy(root);
+        }
+
+        PlayerPrefs.DeleteAll();
+    }
+
+    protected static GameObject Top
+    {
+        get { return LayerManager.Instance.Layers.LastOrDefault(); }
+    }
+
+    protected static void Run(string command)
+    {
+        Program.Run(command);
+    }
+}
