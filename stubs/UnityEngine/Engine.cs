@@ -10,35 +10,28 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float time { get; private set; }
-        public static float timeScale = 1f;
 
-        /// <summary>The host's frame: advances time, then Start (once) and Update on live active behaviours.</summary>
+        // The host's frame: advances time, then Start (once) and Update on live active behaviours.
         public static void RunFrame(float seconds)
         {
-            deltaTime = seconds * timeScale;
-            time += deltaTime;
+            deltaTime = seconds;
             Input.NextFrame();
-            List<MonoBehaviour> live = GameObject.sLive.Where(go => go.activeInHierarchy)
-                .SelectMany(go => go.mComponents.OfType<MonoBehaviour>()).ToList();
-            foreach (MonoBehaviour behaviour in live.Where(b => !b.mStarted))
+            List<MonoBehaviour> live = GameObject.sLive.Where(go => go.activeInHierarchy).SelectMany(go => go.mComponents.OfType<MonoBehaviour>()).ToList();
+            foreach (MonoBehaviour behaviour in live.Where(b => !b.mStarted).ToList())
             {
                 behaviour.mStarted = true;
-                if (Alive(behaviour))
-                {
-                    behaviour.SendMessage("Start");
-                }
+                Send(behaviour, "Start");
             }
 
-            foreach (MonoBehaviour behaviour in live.Where(Alive))
-            {
-                behaviour.SendMessage("Update");
-            }
+            live.ForEach(behaviour => Send(behaviour, "Update"));
         }
 
-        private static bool Alive(MonoBehaviour behaviour)
+        private static void Send(MonoBehaviour behaviour, string message)
         {
-            return behaviour != null && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
+            if (behaviour != null && behaviour.enabled && behaviour.gameObject.activeInHierarchy)
+            {
+                behaviour.SendMessage(message);
+            }
         }
     }
 
@@ -53,59 +46,39 @@ namespace UnityEngine
         public TouchPhase phase;
     }
 
-    /// <summary>The host queues touches and keys; each frame reports the next one.</summary>
+    // The host queues touches and keys; each frame reports the next one.
     public static class Input
     {
         private static readonly Queue<object> sQueued = new Queue<object>();
         private static object sCurrent;
 
-        public static void QueueTouch(Vector2 position, TouchPhase phase)
-        {
-            sQueued.Enqueue(new Touch { position = position, phase = phase });
-        }
-
-        public static void QueueKey(KeyCode key)
-        {
-            sQueued.Enqueue(key);
-        }
-
-        internal static void NextFrame()
-        {
-            sCurrent = sQueued.Count > 0 ? sQueued.Dequeue() : null;
-        }
-
-        public static int touchCount { get { return sCurrent is Touch ? 1 : 0; } }
-
-        public static Touch GetTouch(int index) { return (Touch)sCurrent; }
-
-        public static bool GetKeyDown(KeyCode key) { return key.Equals(sCurrent); }
+        public static void QueueTouch(Vector2 position, TouchPhase phase) => sQueued.Enqueue(new Touch { position = position, phase = phase });
+        public static void QueueKey(KeyCode key) => sQueued.Enqueue(key);
+        internal static void NextFrame() => sCurrent = sQueued.Count > 0 ? sQueued.Dequeue() : null;
+        public static int touchCount => sCurrent is Touch ? 1 : 0;
+        public static Touch GetTouch(int index) => (Touch)sCurrent;
+        public static bool GetKeyDown(KeyCode key) => key.Equals(sCurrent);
     }
 
     public static class Screen
     {
-        public static int width { get { return 960; } }
-        public static int height { get { return 640; } }
+        public static int width => 960;
+        public static int height => 640;
     }
 
-    /// <summary>One orthographic model: the camera's position is the centre of the screen.</summary>
+    // One orthographic model: the camera's position is the centre of the screen.
     public class Camera : Behaviour
     {
         public float orthographicSize = 3.2f;
         public float depth;
 
-        private float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
+        private float UnitsPerPixel => 2f * orthographicSize / Screen.height;
 
-        public Vector3 ScreenToWorldPoint(Vector3 point)
-        {
-            Vector3 centre = transform.position;
-            return new Vector3(centre.x + (point.x - Screen.width / 2f) * UnitsPerPixel, centre.y + (point.y - Screen.height / 2f) * UnitsPerPixel, point.z);
-        }
+        public Vector3 ScreenToWorldPoint(Vector3 p) =>
+            new Vector3(transform.position.x + (p.x - Screen.width / 2f) * UnitsPerPixel, transform.position.y + (p.y - Screen.height / 2f) * UnitsPerPixel, p.z);
 
-        public Vector3 WorldToScreenPoint(Vector3 point)
-        {
-            Vector3 centre = transform.position;
-            return new Vector3((point.x - centre.x) / UnitsPerPixel + Screen.width / 2f, (point.y - centre.y) / UnitsPerPixel + Screen.height / 2f, point.z);
-        }
+        public Vector3 WorldToScreenPoint(Vector3 p) =>
+            new Vector3((p.x - transform.position.x) / UnitsPerPixel + Screen.width / 2f, (p.y - transform.position.y) / UnitsPerPixel + Screen.height / 2f, p.z);
     }
 
     public class BoxCollider : Component
@@ -113,26 +86,20 @@ namespace UnityEngine
         public Vector3 center;
         public Vector3 size = Vector3.one;
 
-        public Bounds bounds { get { return new Bounds(transform.position + center, size); } }
+        public Bounds bounds => new Bounds(transform.position + center, size);
     }
 
     public static class Debug
     {
-        public static void Log(object message)
-        {
-            Console.WriteLine(message);
-        }
+        public static void Log(object message) => Console.WriteLine(message);
     }
 
     public static class Application
     {
-        public static string persistentDataPath
-        {
-            get { return Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Directory.GetCurrentDirectory(); }
-        }
+        public static string persistentDataPath => Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Directory.GetCurrentDirectory();
     }
 
-    /// <summary>Saved values, kept in a file under Application.persistentDataPath.</summary>
+    // Saved values, kept in a file under Application.persistentDataPath.
     public static class PlayerPrefs
     {
         private static Dictionary<string, string> sValues;
@@ -143,7 +110,7 @@ namespace UnityEngine
             get
             {
                 string path = Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
-                if (sValues == null || sPath != path)
+                if (sPath != path)
                 {
                     sPath = path;
                     sValues = File.Exists(path) ? File.ReadAllLines(path).Select(l => l.Split('\t')).ToDictionary(p => p[0], p => p[1]) : new Dictionary<string, string>();
@@ -153,21 +120,8 @@ namespace UnityEngine
             }
         }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            string value;
-            return Values.TryGetValue(key, out value) ? int.Parse(value) : defaultValue;
-        }
-
-        public static void SetInt(string key, int value) { SetString(key, value.ToString()); }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            string value;
-            return Values.TryGetValue(key, out value) ? value : defaultValue;
-        }
+        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out string value) ? int.Parse(value) : defaultValue;
+        public static void SetInt(string key, int value) => SetString(key, value.ToString());
 
         public static void SetString(string key, string value)
         {

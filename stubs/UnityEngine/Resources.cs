@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's Resources and prefabs: Resources.Load reads Resources/<path>.json beside
 // the program. A prefab is one node per object: name, position, active, components (serialized members
-// by name) and children. Object.Instantiate builds a live object from it, setting the serialized
-// members before Awake, as Unity's deserializer does.
+// by name) and children. Object.Instantiate builds a live object from it, setting the serialized members
+// before Awake, as Unity's deserializer does: a GameObject or component member names an object of the
+// same prefab, a vector or colour is an array of numbers, an enum is its member's name.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,33 +27,28 @@ namespace UnityEngine
                 return null;
             }
 
-            string text = File.ReadAllText(file);
             if (typeof(T) == typeof(TextAsset))
             {
-                return (T)(Object)new TextAsset { name = Path.GetFileName(path), text = text };
+                return new TextAsset { text = File.ReadAllText(file) } as T;
             }
 
-            JsonElement root = JsonDocument.Parse(text).RootElement;
-            GameObject template = new GameObject(root.GetProperty("name").GetString(), false);
-            template.mPrefab = root;
-            return (T)(Object)template;
+            JsonElement root = JsonDocument.Parse(File.ReadAllText(file)).RootElement;
+            return new GameObject(root.GetProperty("name").GetString(), false) { mPrefab = root } as T;
         }
     }
 
     internal static class Prefab
     {
-        private static readonly Dictionary<string, Type> sTypes = new Dictionary<string, Type>();
-
         internal static GameObject Build(JsonElement root)
         {
             Dictionary<string, GameObject> byName = new Dictionary<string, GameObject>();
-            List<KeyValuePair<Component, JsonElement>> members = new List<KeyValuePair<Component, JsonElement>>();
+            List<(Component, JsonElement)> members = new List<(Component, JsonElement)>();
             GameObject go = Build(root, null, byName, members);
-            foreach (KeyValuePair<Component, JsonElement> pair in members)
+            foreach ((Component component, JsonElement values) in members)
             {
-                foreach (JsonProperty member in pair.Value.EnumerateObject())
+                foreach (JsonProperty member in values.EnumerateObject())
                 {
-                    Set(pair.Key, member, byName);
+                    Set(component, member, byName);
                 }
             }
 
@@ -64,12 +60,10 @@ namespace UnityEngine
             return go;
         }
 
-        private static GameObject Build(JsonElement node, Transform parent, Dictionary<string, GameObject> byName, List<KeyValuePair<Component, JsonElement>> members)
+        private static GameObject Build(JsonElement node, Transform parent, Dictionary<string, GameObject> byName, List<(Component, JsonElement)> members)
         {
-            GameObject go = new GameObject(node.GetProperty("name").GetString());
-            byName[go.name] = go;
-            JsonElement value;
-            if (node.TryGetProperty("active", out value) && !value.GetBoolean())
+            GameObject go = byName[node.GetProperty("name").GetString()] = new GameObject(node.GetProperty("name").GetString());
+            if (node.TryGetProperty("active", out JsonElement value) && !value.GetBoolean())
             {
                 go.SetActive(false);
             }
@@ -80,36 +74,18 @@ namespace UnityEngine
                 go.transform.localPosition = (Vector3)Convert(value, typeof(Vector3), byName);
             }
 
-            if (node.TryGetProperty("components", out value))
+            foreach (JsonProperty component in node.TryGetProperty("components", out value) ? value.EnumerateObject() : default)
             {
-                foreach (JsonProperty component in value.EnumerateObject())
-                {
-                    members.Add(new KeyValuePair<Component, JsonElement>(go.AddComponentQuietly(FindType(component.Name)), component.Value));
-                }
+                Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == component.Name && typeof(Component).IsAssignableFrom(t));
+                members.Add((go.AddComponentQuietly(type), component.Value));
             }
 
-            if (node.TryGetProperty("children", out value))
+            foreach (JsonElement child in node.TryGetProperty("children", out value) ? value.EnumerateArray() : default)
             {
-                foreach (JsonElement child in value.EnumerateArray())
-                {
-                    Build(child, go.transform, byName, members);
-                }
+                Build(child, go.transform, byName, members);
             }
 
             return go;
-        }
-
-        private static Type FindType(string name)
-        {
-            Type type;
-            if (!sTypes.TryGetValue(name, out type))
-            {
-                type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
-                    .First(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
-                sTypes[name] = type;
-            }
-
-            return type;
         }
 
         private static void Set(Component component, JsonProperty member, Dictionary<string, GameObject> byName)
@@ -118,16 +94,19 @@ namespace UnityEngine
             for (Type type = component.GetType(); type != null; type = type.BaseType)
             {
                 FieldInfo field = type.GetField(member.Name, flags);
-                if (field != null)
-                {
-                    field.SetValue(component, Convert(member.Value, field.FieldType, byName));
-                    return;
-                }
-
                 PropertyInfo property = type.GetProperty(member.Name, flags);
-                if (property != null && property.CanWrite)
+                if (field != null || property != null)
                 {
-                    property.SetValue(component, Convert(member.Value, property.PropertyType, byName));
+                    object value = Convert(member.Value, field?.FieldType ?? property.PropertyType, byName);
+                    if (field != null)
+                    {
+                        field.SetValue(component, value);
+                    }
+                    else
+                    {
+                        property.SetValue(component, value);
+                    }
+
                     return;
                 }
             }
@@ -137,14 +116,10 @@ namespace UnityEngine
 
         private static object Convert(JsonElement value, Type type, Dictionary<string, GameObject> byName)
         {
-            if (type == typeof(GameObject))
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                return byName[value.GetString()];
-            }
-
-            if (typeof(Component).IsAssignableFrom(type))
-            {
-                return byName[value.GetString()].GetComponent(type);
+                GameObject named = byName[value.GetString()];
+                return type == typeof(GameObject) ? named : (object)named.GetComponent(type);
             }
 
             if (type.IsArray)
@@ -162,17 +137,9 @@ namespace UnityEngine
                 return type == typeof(Vector2) ? new Vector2(f[0], f[1]) : type == typeof(Vector3) ? (object)new Vector3(f[0], f[1], f[2]) : new Color(f[0], f[1], f[2], f[3]);
             }
 
-            if (type.IsEnum)
-            {
-                return Enum.Parse(type, value.GetString());
-            }
-
-            if (value.ValueKind == JsonValueKind.String)
-            {
-                return value.GetString();
-            }
-
-            return value.ValueKind == JsonValueKind.Number ? System.Convert.ChangeType(value.GetDouble(), type) : (object)value.GetBoolean();
+            return type.IsEnum ? Enum.Parse(type, value.GetString())
+                : value.ValueKind == JsonValueKind.String ? value.GetString()
+                : value.ValueKind == JsonValueKind.Number ? System.Convert.ChangeType(value.GetDouble(), type) : (object)value.GetBoolean();
         }
     }
 }

@@ -1,6 +1,6 @@
-// Stand-in for the 2D Toolkit plug-in's sprites: collections of sprite definitions, and sprites that
-// hold their collection, sprite, scale, colour and (sliced) dimensions and report their bounds. There is
-// no art here: a sprite that no collection holds is a blank definition of the sprite's placeholder size.
+// Stand-in for the 2D Toolkit plug-in's sprites: collections of sprite definitions, and sprites that hold
+// their collection, sprite, scale, colour and (sliced) dimensions and report their bounds. There is no art
+// here: a sprite that no collection holds is a blank definition, shown at the sprite's placeholder size.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,28 +17,18 @@ public class tk2dSpriteCollectionData
     public string name;
     public readonly List<tk2dSpriteDefinition> spriteDefinitions = new List<tk2dSpriteDefinition>();
 
-    /// <summary>The collection of that name; a blank one the first time it is asked for.</summary>
-    public static tk2dSpriteCollectionData Named(string name)
-    {
-        tk2dSpriteCollectionData collection;
-        if (!sByName.TryGetValue(name, out collection))
-        {
-            collection = sByName[name] = new tk2dSpriteCollectionData { name = name };
-        }
-
-        return collection;
-    }
+    // The collection of that name; a blank one the first time it is asked for.
+    public static tk2dSpriteCollectionData Named(string name) =>
+        sByName.TryGetValue(name, out tk2dSpriteCollectionData found) ? found : sByName[name] = new tk2dSpriteCollectionData { name = name };
 
     public int GetSpriteIdByName(string spriteName)
     {
-        int id = spriteDefinitions.FindIndex(d => d.name == spriteName);
-        if (id < 0)
+        if (spriteDefinitions.FindIndex(d => d.name == spriteName) < 0)
         {
             spriteDefinitions.Add(new tk2dSpriteDefinition { name = spriteName });
-            id = spriteDefinitions.Count - 1;
         }
 
-        return id;
+        return spriteDefinitions.FindIndex(d => d.name == spriteName);
     }
 
     public tk2dSpriteDefinition GetDefinition(int id)
@@ -56,41 +46,24 @@ public class tk2dBaseSprite : MonoBehaviour
 {
     [SerializeField]
     private string collection = "GUI";
-
     [SerializeField]
     private string sprite = "blank";
-
-    /// <summary>The placeholder art's size in world units at scale 1.</summary>
+    // The placeholder art's size in world units at scale 1.
     [SerializeField]
     private Vector2 size = Vector2.one;
-
     private tk2dSpriteCollectionData mCollection;
     private int mSpriteId = -1;
 
     public Vector3 scale = Vector3.one;
     public Color color = Color.white;
 
-    public tk2dSpriteCollectionData Collection
-    {
-        get { return mCollection ?? (mCollection = tk2dSpriteCollectionData.Named(collection)); }
-    }
+    public tk2dSpriteCollectionData Collection => mCollection ?? (mCollection = tk2dSpriteCollectionData.Named(collection));
+    public int spriteId => mSpriteId >= 0 ? mSpriteId : (mSpriteId = Collection.GetSpriteIdByName(sprite));
+    public tk2dSpriteDefinition CurrentSprite => Collection.GetDefinition(spriteId);
 
-    public int spriteId
-    {
-        get { return mSpriteId >= 0 ? mSpriteId : (mSpriteId = Collection.GetSpriteIdByName(sprite)); }
-    }
-
-    public tk2dSpriteDefinition CurrentSprite { get { return Collection.GetDefinition(spriteId); } }
-
-    public tk2dSpriteDefinition GetCurrentSpriteDef() { return CurrentSprite; }
-
-    public bool SetSprite(int newSpriteId)
-    {
-        mSpriteId = newSpriteId;
-        return true;
-    }
-
-    public bool SetSprite(string spriteName) { return SetSprite(Collection.GetSpriteIdByName(spriteName)); }
+    public tk2dSpriteDefinition GetCurrentSpriteDef() => CurrentSprite;
+    public bool SetSprite(int newSpriteId) => (mSpriteId = newSpriteId) >= 0;
+    public bool SetSprite(string spriteName) => SetSprite(Collection.GetSpriteIdByName(spriteName));
 
     public bool SetSprite(tk2dSpriteCollectionData newCollection, string spriteName)
     {
@@ -98,11 +71,8 @@ public class tk2dBaseSprite : MonoBehaviour
         return SetSprite(spriteName);
     }
 
-    /// <summary>Local bounds, centred on the sprite's position.</summary>
-    public virtual Bounds GetBounds()
-    {
-        return new Bounds(Vector3.zero, new Vector3(size.x * scale.x, size.y * scale.y, 0));
-    }
+    // Local bounds, centred on the sprite's position.
+    public virtual Bounds GetBounds() => new Bounds(Vector3.zero, new Vector3(size.x * scale.x, size.y * scale.y, 0));
 }
 
 public class tk2dSprite : tk2dBaseSprite
@@ -113,9 +83,6 @@ public class tk2dSlicedSprite : tk2dBaseSprite
 {
     public Vector2 dimensions = new Vector2(100, 100);
 
-    public override Bounds GetBounds()
-    {
-        Vector2 texel = CurrentSprite.texelSize;
-        return new Bounds(Vector3.zero, new Vector3(dimensions.x * texel.x * scale.x, dimensions.y * texel.y * scale.y, 0));
-    }
+    public override Bounds GetBounds() =>
+        new Bounds(Vector3.zero, new Vector3(dimensions.x * CurrentSprite.texelSize.x * scale.x, dimensions.y * CurrentSprite.texelSize.y * scale.y, 0));
 }

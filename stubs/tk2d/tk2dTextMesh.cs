@@ -1,16 +1,14 @@
-// Stand-in for the 2D Toolkit plug-in's text mesh: it holds its text, limits and colour, and Commit()
+// Stand-in for the 2D Toolkit plug-in's text mesh: it holds its text, limits, colour and scale, and Commit()
 // lays the text out with a fixed-width measure (wrapping at wordWrapWidth), so its bounds grow with its lines.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class tk2dTextMesh : MonoBehaviour
 {
-    /// <summary>Advance of one character and height of one line, in font units of 0.01 world units at scale 1.</summary>
-    public const int CharWidth = 20;
-    public const int LineHeight = 40;
-
-    private string[] mLines = new string[0];
+    // Advance of one character and height of one line, in font units of 0.01 world units at scale 1.
+    public const int CharWidth = 20, LineHeight = 40;
 
     public string text = "";
     public int maxChars = 16;
@@ -18,49 +16,36 @@ public class tk2dTextMesh : MonoBehaviour
     public Color color = Color.white;
     public Vector3 scale = Vector3.one;
 
-    private void Awake()
-    {
-        Commit();
-    }
+    // The lines of the last Commit.
+    public string[] Lines { get; private set; }
 
-    /// <summary>The lines of the last Commit.</summary>
-    public string[] Lines { get { return mLines; } }
+    private void Awake() => Commit();
 
     public void Commit()
     {
         int perLine = wordWrapWidth > 0 ? Math.Max(1, wordWrapWidth / CharWidth) : int.MaxValue;
         List<string> lines = new List<string>();
-        foreach (string paragraph in (text ?? "").Split('\n'))
+        foreach (string paragraph in text.Split('\n'))
         {
-            string line = "";
+            string line = null;
             foreach (string word in paragraph.Split(' '))
             {
-                if (line.Length > 0 && line.Length + 1 + word.Length > perLine)
+                if (line != null && line.Length + 1 + word.Length > perLine)
                 {
                     lines.Add(line);
-                    line = word;
+                    line = null;
                 }
-                else
-                {
-                    line = line.Length > 0 ? line + " " + word : word;
-                }
+
+                line = line == null ? word : line + " " + word;
             }
 
             lines.Add(line);
         }
 
-        mLines = lines.ToArray();
+        Lines = lines.ToArray();
     }
 
-    /// <summary>Local bounds of the committed lines, centred on the text's position.</summary>
-    public Bounds GetBounds()
-    {
-        int longest = 0;
-        foreach (string line in mLines)
-        {
-            longest = Math.Max(longest, line.Length);
-        }
-
-        return new Bounds(Vector3.zero, new Vector3(longest * CharWidth * 0.01f * scale.x, mLines.Length * LineHeight * 0.01f * scale.y, 0));
-    }
+    // Local bounds of the committed lines, centred on the text's position.
+    public Bounds GetBounds() =>
+        new Bounds(Vector3.zero, new Vector3(Lines.Max(l => l.Length) * CharWidth * 0.01f * scale.x, Lines.Length * LineHeight * 0.01f * scale.y, 0));
 }
