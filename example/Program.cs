@@ -4,7 +4,10 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using peldador.MedievalToyWars;
 using peldador.MedievalToyWars.Views;
+using peldador.NewToyWars.Levels;
+using peldador.NewToyWars.Loading;
 using peldador.Utils.LayerSystem;
 using peldador.Utils.Pause;
 using UnityEngine;
@@ -13,8 +16,13 @@ public static class Program
 {
     public const float FrameTime = 1f / 30f;
 
+    // Starts on the map, or on the scene named by the argument, as the editor can play any scene.
     public static void Main(string[] args)
     {
+        Application.sceneBuilder = BuildScene;
+        LoadingManager.LoadAnotherScene(args.Length > 0 ? args[0] : Scenes.Map.ToString());
+        Settle();
+        Console.Write(DescribeScreen());
         string line;
         while ((line = Console.ReadLine()) != null)
         {
@@ -24,6 +32,16 @@ public static class Program
                 Run(line);
                 Console.Write(DescribeScreen());
             }
+        }
+    }
+
+    // The map scene is built from the map's root prefab, any other from the level's.
+    public static void BuildScene(string scene)
+    {
+        GameObject root = Resources.Load<GameObject>(scene == Scenes.Map.ToString() ? "Prefabs/Map" : "Prefabs/Level");
+        if (root != null)
+        {
+            UnityEngine.Object.Instantiate(root);
         }
     }
 
@@ -56,12 +74,34 @@ public static class Program
                 }
 
                 break;
+            case "pause":
+                BaseLevelController level = UnityEngine.Object.FindObjectOfType<BaseLevelController>();
+                if (level == null)
+                {
+                    Console.WriteLine("pause works in a level scene");
+                }
+                else
+                {
+                    level.ShowPauseMenu();
+                }
+
+                break;
             default:
-                Console.WriteLine("commands: tap NAME, escape, wait SECONDS, notifications, hourglass on|off");
+                Console.WriteLine("commands: tap NAME, escape, wait SECONDS, notifications, hourglass on|off, pause");
                 break;
         }
 
-        Wait(0.5f);
+        Settle();
+    }
+
+    // Runs frames until the input has been read and the layer effects and loadings are over.
+    public static void Settle()
+    {
+        Wait(0.3f);
+        for (int frames = 0; frames < 300 && !LayerManager.Instance.IsSettled; frames++)
+        {
+            Time.RunFrame(FrameTime);
+        }
     }
 
     public static void Wait(float seconds)
@@ -91,7 +131,7 @@ public static class Program
 
     public static string DescribeScreen()
     {
-        StringBuilder screen = new StringBuilder();
+        StringBuilder screen = new StringBuilder("scene " + Application.loadedLevelName + Environment.NewLine);
         foreach (GameObject layer in LayerManager.Instance.Layers)
         {
             screen.AppendLine((LayerManager.Instance.ShowsFade(layer) ? "(fade) " : "") + "[" + layer.name + "]");
@@ -102,9 +142,22 @@ public static class Program
                     .Where(t => t.text.Length > 0).Select(t => " \"" + string.Join(" / ", t.Lines) + "\""));
                 if (isButton || (texts.Length > 0 && part.GetComponentInParent<BoxCollider>() == null))
                 {
-                    screen.AppendLine("  " + (isButton ? "button " + part.name + texts : texts.TrimStart()));
+                    tk2dBaseSprite sprite = part.GetComponent<tk2dBaseSprite>();
+                    string look = isButton && sprite != null ? " [" + sprite.CurrentSprite.name + "]" : "";
+                    screen.AppendLine("  " + (isButton ? "button " + part.name + look + texts : texts.TrimStart()));
                 }
             }
+        }
+
+        foreach (LoadingView loading in UnityEngine.Object.FindObjectsOfType<LoadingView>())
+        {
+            screen.AppendLine("[" + loading.name + "] over every layer");
+        }
+
+        AudioSource music = UnityEngine.Object.FindObjectsOfType<AudioSource>().FirstOrDefault(source => source.loop);
+        if (music != null && (music.mute || music.volume < 1f))
+        {
+            screen.AppendLine("music" + (music.mute ? " muted" : "") + (music.volume < 1f ? " lowered" : ""));
         }
 
         if (PhysicsPauseManager.Instance.IsPaused)

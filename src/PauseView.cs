@@ -7,7 +7,6 @@ namespace peldador.MedievalToyWars.Views
     using peldador.NewToyWars.Levels;
     using peldador.NewToyWars.Levels.Identification;
     using peldador.NewToyWars.Loading;
-    using peldador.NewToyWars.Serializables;
     using peldador.tk2d;
     using peldador.Utils;
     using peldador.Utils.LayerSystem;

@@ -18,11 +18,18 @@ public abstract class GameTest
         }
 
         PlayerPrefs.DeleteAll();
+        Application.sceneBuilder = Program.BuildScene;
     }
 
     protected static GameObject Top
     {
         get { return LayerManager.Instance.Layers.LastOrDefault(); }
+    }
+
+    protected static void Load(string scene)
+    {
+        peldador.NewToyWars.Loading.LoadingManager.LoadAnotherScene(scene);
+        Program.Settle();
     }
 
     protected static void Run(string command)

@@ -96,7 +96,44 @@ namespace UnityEngine
 
     public static class Application
     {
+        // The host builds a scene's objects when it is loaded.
+        public static Action<string> sceneBuilder;
+
         public static string persistentDataPath => Environment.GetEnvironmentVariable("GAME_DATA_PATH") ?? Directory.GetCurrentDirectory();
+        public static string loadedLevelName { get; private set; }
+
+        // Destroys every object not kept with DontDestroyOnLoad, has the host build the scene, then tells the behaviours.
+        public static void LoadLevel(string name)
+        {
+            GameObject.sLive.Where(go => go.transform.parent == null && !go.mKeptOnLoad).ToList().ForEach(Object.Destroy);
+            loadedLevelName = name;
+            Debug.Log("scene loaded: " + name);
+            sceneBuilder?.Invoke(name);
+            Object.FindObjectsOfType<MonoBehaviour>().ToList().ForEach(b => b.SendMessage("OnLevelWasLoaded"));
+        }
+    }
+
+    public class AudioClip : Object
+    {
+    }
+
+    // Nothing to hear: playing prints the clip's name.
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool mute;
+        public bool loop;
+
+        public void Play() => PlayOneShot(clip);
+
+        public void PlayOneShot(AudioClip sound)
+        {
+            if (!mute)
+            {
+                Debug.Log("sound: " + sound.name);
+            }
+        }
     }
 
     // Saved values, kept in a file under Application.persistentDataPath.

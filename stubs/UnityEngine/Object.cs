@@ -49,6 +49,8 @@ namespace UnityEngine
 
         public static void DontDestroyOnLoad(Object target) => (target as GameObject ?? ((Component)target).gameObject).mKeptOnLoad = true;
 
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+
         public static T[] FindObjectsOfType<T>() where T : Object =>
             GameObject.sLive.Where(go => go.activeInHierarchy).SelectMany(go => go.mComponents.Cast<Object>().Prepend(go)).OfType<T>().ToArray();
     }

@@ -1,8 +1,9 @@
 // Stand-in for the Unity engine's Resources and prefabs: Resources.Load reads Resources/<path>.json beside
-// the program. A prefab is one node per object: name, position, active, components (serialized members
-// by name) and children. Object.Instantiate builds a live object from it, setting the serialized members
-// before Awake, as Unity's deserializer does: a GameObject or component member names an object of the
-// same prefab, a vector or colour is an array of numbers, an enum is its member's name.
+// the program; there is no sound here, so every audio clip is a blank one named after its path. A prefab
+// is one node per object: name, position, active, components (serialized members by name) and children.
+// Object.Instantiate builds a live object from it, setting the serialized members before Awake, as Unity's
+// deserializer does: a GameObject or component member names an object of the same prefab, a vector or
+// colour is an array of numbers, an enum is its member's name.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +23,11 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object
         {
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+            if (typeof(T) == typeof(AudioClip))
+            {
+                return new AudioClip { name = Path.GetFileName(path) } as T;
+            }
+
             if (!File.Exists(file))
             {
                 return null;

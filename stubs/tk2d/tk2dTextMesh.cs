@@ -10,11 +10,22 @@ public class tk2dTextMesh : MonoBehaviour
     // Advance of one character and height of one line, in font units of 0.01 world units at scale 1.
     public const int CharWidth = 20, LineHeight = 40;
 
-    public string text = "";
+    private string mText = "";
     public int maxChars = 16;
     public int wordWrapWidth;
     public Color color = Color.white;
     public Vector3 scale = Vector3.one;
+
+    // As in the plug-in, a new text is laid out again.
+    public string text
+    {
+        get => mText;
+        set
+        {
+            mText = value;
+            Commit();
+        }
+    }
 
     // The lines of the last Commit.
     public string[] Lines { get; private set; }

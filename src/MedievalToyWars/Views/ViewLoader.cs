@@ -4,7 +4,8 @@ namespace peldador.MedievalToyWars.Views
 {
     public enum ViewsNames
     {
-        PopupView
+        PopupView,
+        PauseView
     }
 
     /// <summary>Makes a view from its prefab, Prefabs/Views/NAME in Resources.</summary>

@@ -29,7 +29,13 @@ namespace peldador.Utils.LayerSystem
         /// <summary>The layers, bottom to top.</summary>
         public IEnumerable<GameObject> Layers
         {
-            get { return mLayers.Select(layer => layer.Object); }
+            get { return mLayers.Select(layer => layer.Object).Where(layer => layer != null); }
+        }
+
+        /// <summary>Input is listened to and no layer effect is running.</summary>
+        public bool IsSettled
+        {
+            get { return ListenInputs && !mLayers.Any(layer => layer.EffectLeft > 0); }
         }
 
         private bool InputAllowed

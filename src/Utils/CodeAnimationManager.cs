@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+using System.Linq;
+using peldador.Utils.Animations;
+using UnityEngine;
+
+namespace peldador.Utils
+{
+    /// <summary>Drives the running code animations each frame.</summary>
+    public class CodeAnimationManager : MonoSingleton<CodeAnimationManager>
+    {
+        private readonly List<AbstractCodeAnimation> mRunning = new List<AbstractCodeAnimation>();
+
+        /// <summary>Starts the animation from its beginning on the targets (each element is one target).</summary>
+        public void ActivateAnimation(AbstractCodeAnimation animation, params object[] targets)
+        {
+            mRunning.Remove(animation);
+            mRunning.Add(animation);
+            animation.Begin(targets);
+        }
+
+        public void StopAndRemoveAnimation(AbstractCodeAnimation animation)
+        {
+            mRunning.Remove(animation);
+        }
+
+        private void Update()
+        {
+            foreach (AbstractCodeAnimation animation in mRunning.ToList().Where(a => mRunning.Contains(a) && a.Advance(Time.deltaTime)))
+            {
+                mRunning.Remove(animation);
+                animation.RaiseAnimationEnded();
+            }
+        }
+    }
+}
