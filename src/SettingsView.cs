@@ -6,6 +6,7 @@ using peldador.Purchasing;
 using peldador.Utils;
 using peldador.Utils.LayerSystem;
 using System;
+using System.Linq;
 using UnityEngine;
 
 namespace peldador.MedievalToyWars.Views

@@ -32,6 +32,17 @@ public abstract class GameTest
         Program.Settle();
     }
 
+    /// <summary>What the stand-ins printed while the action ran.</summary>
+    protected static string Printed(Action action)
+    {
+        StringWriter output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        action();
+        Console.SetOut(console);
+        return output.ToString();
+    }
+
     protected static void Run(string command)
     {
         Program.Run(command);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using peldador.MedievalToyWars;
 using peldador.MedievalToyWars.Views;
@@ -17,16 +16,6 @@ public class LevelTests : GameTest
     private static AudioSource Music
     {
         get { return UnityEngine.Object.FindObjectsOfType<AudioSource>().First(source => source.loop); }
-    }
-
-    private static string Printed(Action action)
-    {
-        StringWriter output = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(output);
-        action();
-        Console.SetOut(console);
-        return output.ToString();
     }
 
     [Fact]

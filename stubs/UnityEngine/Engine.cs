@@ -111,6 +111,15 @@ namespace UnityEngine
             sceneBuilder?.Invoke(name);
             Object.FindObjectsOfType<MonoBehaviour>().ToList().ForEach(b => b.SendMessage("OnLevelWasLoaded"));
         }
+
+        // Nothing quits or opens a browser: what was asked is printed.
+        public static void Quit() => Debug.Log("quit asked");
+        public static void OpenURL(string url) => Debug.Log("open URL " + url);
+    }
+
+    public static class Social
+    {
+        public static void ShowAchievementsUI() => Debug.Log("achievements screen asked");
     }
 
     public class AudioClip : Object

@@ -11,10 +11,20 @@ namespace peldador.MedievalToyWars.InterfaceElements
         [SerializeField]
         private string _offSprite;
 
+        protected virtual bool IsOn
+        {
+            get { return !SoundController.IsMuted; }
+        }
+
         public void EvaluateMute()
         {
-            SoundController.IsMuted = !SoundController.IsMuted;
+            Switch();
             ShowState();
+        }
+
+        protected virtual void Switch()
+        {
+            SoundController.IsMuted = !SoundController.IsMuted;
         }
 
         private void Awake()
@@ -24,7 +34,7 @@ namespace peldador.MedievalToyWars.InterfaceElements
 
         private void ShowState()
         {
-            GetComponent<tk2dBaseSprite>().SetSprite(SoundController.IsMuted ? _offSprite : _onSprite);
+            GetComponent<tk2dBaseSprite>().SetSprite(IsOn ? _onSprite : _offSprite);
         }
     }
 }

@@ -5,7 +5,8 @@ namespace peldador.MedievalToyWars.Views
     public enum ViewsNames
     {
         PopupView,
-        PauseView
+        PauseView,
+        SettingsView
     }
 
     /// <summary>Makes a view from its prefab, Prefabs/Views/NAME in Resources.</summary>
