@@ -168,6 +168,7 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out string value) ? int.Parse(value) : defaultValue;
         public static void SetInt(string key, int value) => SetString(key, value.ToString());
+        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out string value) ? value : defaultValue;
 
         public static void SetString(string key, string value)
         {

@@ -30,10 +30,17 @@ namespace peldador.MedievalToyWars.Views
         private readonly Dictionary<SubviewPosition, Subview> mSubviews = new Dictionary<SubviewPosition, Subview>();
 
         public PopupDatapack(PopupType type, PopupSizes size, string text, params ButtonDefinition[] buttons)
+            : this(type, size, text, null, buttons)
+        {
+        }
+
+        /// <param name="onCloseAction">Runs once the popup has gone, whichever way it was closed.</param>
+        public PopupDatapack(PopupType type, PopupSizes size, string text, Action onCloseAction, params ButtonDefinition[] buttons)
         {
             PopupType = type;
             Width = (int)size;
             Text = text;
+            OnCloseAction = onCloseAction;
             Buttons = buttons;
         }
 
@@ -55,6 +62,12 @@ namespace peldador.MedievalToyWars.Views
         public Subview GetSubview(SubviewPosition position)
         {
             return mSubviews[position];
+        }
+
+        /// <summary>Shows the view above or below the text (one a position), the margins before and after it.</summary>
+        public void AddSubview(GameObject view, SubviewPosition position, float zPosition, float beforeMargin, float afterMargin)
+        {
+            mSubviews[position] = new Subview { View = view, ZPosition = zPosition, BeforeMargin = beforeMargin, AfterMargin = afterMargin };
         }
 
         public class ButtonDefinition

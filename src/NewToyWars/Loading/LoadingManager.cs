@@ -1,4 +1,5 @@
 using System;
+using peldador.MedievalToyWars;
 using peldador.MedievalToyWars.Views;
 using peldador.Utils;
 using UnityEngine;
@@ -27,6 +28,7 @@ namespace peldador.NewToyWars.Loading
         /// <summary>Shows the loading view while the scene loads; once it is built, onLoaded runs and the view closes.</summary>
         public static void LoadAnotherScene(string sceneName, Action onLoaded = null)
         {
+            LoadingManagerAdditions.KeepHigherLevelPlayed(sceneName);
             ILoadingView loadingView = PoolManager.Instance.PopWithoutPoolElement<LoadingView>();
             loadingView.Show();
             GameTimeScheduler.Schedule(GameTimeScheduler.ScheduleType.Normal, () =>

@@ -1,0 +1,28 @@
+using peldador.NewToyWars.Levels;
+using peldador.NewToyWars.Levels.Identification;
+using UnityEngine;
+
+namespace peldador.MedievalToyWars
+{
+    public static class LoadingManagerAdditions
+    {
+        private const string HIGHER_LEVEL_PLAYED_KEY = "HigherLevelPlayed";
+
+        /// <summary>The highest level the player has started, or null before the first.</summary>
+        public static LevelIdentification HigherLevelPlayed
+        {
+            get { return LevelNameProcessor.GetLevelOfSceneName(PlayerPrefs.GetString(HIGHER_LEVEL_PLAYED_KEY)); }
+        }
+
+        /// <summary>Saves the scene's level when it is a level higher than any started before.</summary>
+        public static void KeepHigherLevelPlayed(string sceneName)
+        {
+            LevelIdentification level = LevelNameProcessor.GetLevelOfSceneName(sceneName);
+            LevelIdentification higher = HigherLevelPlayed;
+            if (level != null && (higher == null || level.ChapterId > higher.ChapterId || (level.ChapterId == higher.ChapterId && level.LevelId > higher.LevelId)))
+            {
+                PlayerPrefs.SetString(HIGHER_LEVEL_PLAYED_KEY, sceneName);
+            }
+        }
+    }
+}
