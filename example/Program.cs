@@ -54,6 +54,13 @@ public static class Program
             case "tap":
                 Tap(argument);
                 break;
+            case "drag":
+                Vector2 start = new Vector2(Screen.width / 2f, Screen.height / 2f);
+                Vector2 end = start + new Vector2(float.Parse(argument, CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+                Input.QueueTouch(start, TouchPhase.Began);
+                Input.QueueTouch(end, TouchPhase.Moved);
+                Input.QueueTouch(end, TouchPhase.Ended);
+                break;
             case "escape":
                 Input.QueueKey(KeyCode.Escape);
                 break;
@@ -87,7 +94,7 @@ public static class Program
 
                 break;
             default:
-                Console.WriteLine("commands: tap NAME, escape, wait SECONDS, notifications, hourglass on|off, pause");
+                Console.WriteLine("commands: tap NAME, escape, drag DX DY, wait SECONDS, notifications, hourglass on|off, pause");
                 break;
         }
 
@@ -102,6 +109,9 @@ public static class Program
         {
             Time.RunFrame(FrameTime);
         }
+
+        // Lets what the last frame made start and update.
+        Time.RunFrame(FrameTime);
     }
 
     public static void Wait(float seconds)
@@ -142,8 +152,8 @@ public static class Program
                     .Where(t => t.text.Length > 0).Select(t => " \"" + string.Join(" / ", t.Lines) + "\""));
                 if (isButton || (texts.Length > 0 && part.GetComponentInParent<BoxCollider>() == null))
                 {
-                    tk2dBaseSprite sprite = part.GetComponent<tk2dBaseSprite>();
-                    string look = isButton && sprite != null ? " [" + sprite.CurrentSprite.name + "]" : "";
+                    Vector3 at = part.GetComponentInParent<Camera>().WorldToScreenPoint(part.position);
+                    string look = " [" + string.Join("+", part.GetComponentsInChildren<tk2dBaseSprite>().Select(s => s.CurrentSprite.name)) + "]" + string.Format(" at {0:0},{1:0}", at.x, at.y);
                     screen.AppendLine("  " + (isButton ? "button " + part.name + look + texts : texts.TrimStart()));
                 }
             }

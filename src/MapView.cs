@@ -10,7 +10,6 @@ namespace peldador.MedievalToyWars.Views
     using peldador.NewToyWars.Loading;
     using peldador.NewToyWars.Map;
     using peldador.NewToyWars.Messaging;
-    using peldador.NewToyWars.Serializables;
     using peldador.NewToyWars.Views;
     using peldador.tk2d;
     using peldador.Utils;
@@ -232,8 +231,7 @@ namespace peldador.MedievalToyWars.Views
         protected override void ElementsAnimationPlayerOnFinish(AnimationPlayer animationPlayer, Type elementType)
         {
             // The HUD comes back only after the last level animation ends and no message is
-            // pending; this check runs before base so the count still includes state before base
-            // handles the finished player.
+            // pending; the finished player is no longer counted here.
             if (this.mLevelAnimationPlayers.Count == 0 && !MapMessageCentral.Instance.HasMessages)
             {
                 this.ReleaseInteractivity();

@@ -80,7 +80,7 @@ public class LevelTests : GameTest
         Run("pause");
         Run("tap " + button);
         Assert.Equal(scene, Application.loadedLevelName);
-        Assert.Null(Top);
+        Assert.DoesNotContain("PauseView", LayerManager.Instance.Layers.Select(l => l.name));
         Assert.False(PhysicsPauseManager.Instance.IsPaused);
     }
 

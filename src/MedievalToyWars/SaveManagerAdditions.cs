@@ -2,30 +2,82 @@ using UnityEngine;
 
 namespace peldador.MedievalToyWars
 {
-    /// <summary>The player's saved choices, in PlayerPrefs.</summary>
+    /// <summary>The player's saved choices and progress flags, in PlayerPrefs, with a new player's values as defaults.</summary>
     public static class SaveManagerAdditions
     {
-        private const string NOTIFICATION_ALLOWED_KEY = "IsNotificationAllowed";
-        private const string NEVER_OFFER_REVIEW_KEY = "ShouldNeverOfferReview";
-
         public static bool IsNotificationAllowed()
         {
-            return PlayerPrefs.GetInt(NOTIFICATION_ALLOWED_KEY, 1) == 1;
+            return Get("IsNotificationAllowed", true);
         }
 
         public static void SetIsNotificationAllowed(bool allowed)
         {
-            PlayerPrefs.SetInt(NOTIFICATION_ALLOWED_KEY, allowed ? 1 : 0);
+            Set("IsNotificationAllowed", allowed);
         }
 
         public static bool ShouldNeverOfferReview()
         {
-            return PlayerPrefs.GetInt(NEVER_OFFER_REVIEW_KEY) == 1;
+            return Get("ShouldNeverOfferReview", false);
         }
 
         public static void SetShouldNeverOfferReview(bool neverOffer)
         {
-            PlayerPrefs.SetInt(NEVER_OFFER_REVIEW_KEY, neverOffer ? 1 : 0);
+            Set("ShouldNeverOfferReview", neverOffer);
+        }
+
+        public static bool NeedsToShowReviewButton()
+        {
+            return Get("NeedsToShowReviewButton", true);
+        }
+
+        public static bool NeedsToInstructReviewButton()
+        {
+            return Get("NeedsToInstructReviewButton", true);
+        }
+
+        public static void SetNeedsToInstructReviewButton(bool needsTo)
+        {
+            Set("NeedsToInstructReviewButton", needsTo);
+        }
+
+        public static bool ShowedIntroduction()
+        {
+            return Get("ShowedIntroduction", false);
+        }
+
+        public static void SetShowedIntroduction(bool showed)
+        {
+            Set("ShowedIntroduction", showed);
+        }
+
+        public static bool NeedsToInstructFlag()
+        {
+            return Get("NeedsToInstructFlag", true);
+        }
+
+        public static void SetNeedsToInstructFlag(bool needsTo)
+        {
+            Set("NeedsToInstructFlag", needsTo);
+        }
+
+        public static bool BroadcastedFirstSessionClosedTheGameOrOpenedLevel()
+        {
+            return Get("BroadcastedFirstSession", false);
+        }
+
+        public static void SetBroadcastedFirstSessionClosedTheGameOrOpenedLevel(bool broadcasted)
+        {
+            Set("BroadcastedFirstSession", broadcasted);
+        }
+
+        private static bool Get(string key, bool newPlayerValue)
+        {
+            return PlayerPrefs.GetInt(key, newPlayerValue ? 1 : 0) == 1;
+        }
+
+        private static void Set(string key, bool value)
+        {
+            PlayerPrefs.SetInt(key, value ? 1 : 0);
         }
     }
 }

@@ -25,6 +25,25 @@ namespace peldador.MedievalToyWars
             }
         }
 
+        public static void PlayMapMusic()
+        {
+            Speakers.Instance.Music.clip = Resources.Load<AudioClip>("Sounds/MapMusic");
+            if (!IsMuted)
+            {
+                Speakers.Instance.Music.Play();
+            }
+        }
+
+        public static void PlayFlagClick()
+        {
+            Play("FlagClick");
+        }
+
+        public static void PlayGameStart()
+        {
+            Play("GameStart");
+        }
+
         public static void PlaySlideEffect(bool forward)
         {
             Play(forward ? "SlideForward" : "SlideBack");

@@ -62,8 +62,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width => 960;
-        public static int height => 640;
+        public static int width => 1000;
+        public static int height => 600;
     }
 
     // One orthographic model: the camera's position is the centre of the screen.
@@ -113,7 +113,12 @@ namespace UnityEngine
         }
 
         // Nothing quits or opens a browser: what was asked is printed.
-        public static void Quit() => Debug.Log("quit asked");
+        public static void Quit()
+        {
+            Debug.Log("quit asked");
+            Object.FindObjectsOfType<MonoBehaviour>().ToList().ForEach(b => b.SendMessage("OnApplicationQuit"));
+        }
+
         public static void OpenURL(string url) => Debug.Log("open URL " + url);
     }
 

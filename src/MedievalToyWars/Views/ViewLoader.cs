@@ -6,7 +6,10 @@ namespace peldador.MedievalToyWars.Views
     {
         PopupView,
         PauseView,
-        SettingsView
+        SettingsView,
+        GuiMapView,
+        KingChatView,
+        StoreView
     }
 
     /// <summary>Makes a view from its prefab, Prefabs/Views/NAME in Resources.</summary>

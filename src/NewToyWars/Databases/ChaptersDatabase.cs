@@ -10,6 +10,12 @@ namespace peldador.NewToyWars.Databases
         /// <summary>How many levels each chapter has.</summary>
         private static readonly int[] LEVELS_PER_CHAPTER = { 3, 3 };
 
+        /// <summary>Every level of the game, chapter after chapter.</summary>
+        public static List<LevelIdentification> AllLevels
+        {
+            get { return Enumerable.Range(0, LEVELS_PER_CHAPTER.Length).SelectMany(c => GetChapter(new LevelIdentification(c, 0)).GetAllLevels()).ToList(); }
+        }
+
         public static Chapter GetChapter(LevelIdentification level)
         {
             return new Chapter(Enumerable.Range(0, LEVELS_PER_CHAPTER[level.ChapterId]).Select(i => new LevelIdentification(level.ChapterId, i)).ToList());

@@ -1,0 +1,72 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using peldador.NewToyWars.Levels.Identification;
+using peldador.NewToyWars.Messaging;
+using peldador.NewToyWars.Levels;
+using peldador.NewToyWars.Views;
+using peldador.Utils.LayerSystem;
+using UnityEngine;
+
+namespace peldador.MedievalToyWars.Map
+{
+    public class MapMessageCentral : BaseMessageCentral
+    {
+        public static readonly MapMessageCentral Instance = new MapMessageCentral();
+    }
+
+    /// <summary>Where the map's indicators go: their layer, over the map.</summary>
+    public static class MapIndicatorManager
+    {
+        public static DynamicInputReceivable Layer { get; private set; }
+
+        public static BaseMapView Map { get; private set; }
+
+        public static void Initialize(DynamicInputReceivable layer, BaseMapView map)
+        {
+            Layer = layer;
+            Map = map;
+        }
+    }
+
+    /// <summary>The flags whose appearing animation the map plays on its next start, saved.</summary>
+    public class FlagAnimationSetter
+    {
+        public static readonly FlagAnimationSetter Instance = new FlagAnimationSetter();
+
+        private const string PENDING_KEY = "PendingFlagAnimations";
+
+        public bool HasAnyAnimationPending()
+        {
+            return PlayerPrefs.GetString(PENDING_KEY).Length > 0;
+        }
+
+        public void QueueFlagAnimation(LevelIdentification level)
+        {
+            PlayerPrefs.SetString(PENDING_KEY, PlayerPrefs.GetString(PENDING_KEY) + LevelNameProcessor.GetSceneNameOfLevel(level) + " ");
+        }
+
+        public List<LevelIdentification> PendingAnimations
+        {
+            get { return PlayerPrefs.GetString(PENDING_KEY).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(LevelNameProcessor.GetLevelOfSceneName).ToList(); }
+        }
+
+        public void ClearPendingAnimations()
+        {
+            PlayerPrefs.SetString(PENDING_KEY, string.Empty);
+        }
+    }
+
+    /// <summary>The map elements' animations to play on the map's next start; nothing queues one yet.</summary>
+    public class MapElementAnimationSetter
+    {
+        public static readonly MapElementAnimationSetter Instance = new MapElementAnimationSetter();
+
+        private readonly List<Type> mPending = new List<Type>();
+
+        public bool HasAnyAnimationPending()
+        {
+            return mPending.Count > 0;
+        }
+    }
+}
