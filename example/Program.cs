@@ -81,6 +81,11 @@ public static class Program
                 }
 
                 break;
+            case "mine":
+                int[] mine = words.Skip(1).Select(int.Parse).ToArray();
+                LayerManager.Instance.AddLayerOnTop(ViewLoader.Instance.LoadView(ViewsNames.MineUnlockView), true,
+                    new MineUnlockDatapack(new MineIdentification(mine[0]), mine[1], mine[2], () => Console.WriteLine("mine close action ran")));
+                break;
             case "pause":
                 BaseLevelController level = UnityEngine.Object.FindObjectOfType<BaseLevelController>();
                 if (level == null)
@@ -94,7 +99,7 @@ public static class Program
 
                 break;
             default:
-                Console.WriteLine("commands: tap NAME, escape, drag DX DY, wait SECONDS, notifications, hourglass on|off, pause");
+                Console.WriteLine("commands: tap NAME, escape, drag DX DY, wait SECONDS, notifications, hourglass on|off, pause, mine ID REWARD MINUTES");
                 break;
         }
 

@@ -9,7 +9,8 @@ namespace peldador.MedievalToyWars.Views
         SettingsView,
         GuiMapView,
         KingChatView,
-        StoreView
+        StoreView,
+        MineUnlockView
     }
 
     /// <summary>Makes a view from its prefab, Prefabs/Views/NAME in Resources.</summary>

@@ -1,0 +1,80 @@
+using System;
+using System.Linq;
+using peldador.MedievalToyWars.Views;
+using peldador.Utils;
+using peldador.Utils.LayerSystem;
+using UnityEngine;
+using Xunit;
+
+public class MineTests : GameTest
+{
+    private int mClosed;
+
+    private static float MusicVolume
+    {
+        get { return UnityEngine.Object.FindObjectsOfType<AudioSource>().First(s => s.loop).volume; }
+    }
+
+    private static string Text(string name)
+    {
+        return Top.GetComponentsInChildren<tk2dTextMesh>().First(t => t.name == name).text;
+    }
+
+    private void Open(int mine)
+    {
+        LayerManager.Instance.AddLayerOnTop(ViewLoader.Instance.LoadView(ViewsNames.MineUnlockView), true,
+            new MineUnlockDatapack(new MineIdentification(mine), 50, 90, () => mClosed++));
+        Program.Settle();
+    }
+
+    [Fact]
+    public void TheMessageShowsTheRewardAndTimeThenTheKingTypesAndTheAuraGrows()
+    {
+        Open(2);
+        Assert.Equal("50", Text("DiamondQuantity"));
+        Assert.Equal("EACH 1:30 HOURS", Text("UnlockedTimeText"));
+        Assert.True(MusicVolume < 1f);
+        Run("wait 2");
+        Assert.Equal(LocalizationManager.GetText("KING", "OPENED_MINE_2_TEXT"), Text("KingChatText"));
+        Assert.Equal(1f, Top.GetComponentsInChildren<tk2dSprite>().First(s => s.name == "OuterAura").scale.x);
+    }
+
+    [Theory]
+    [InlineData("tap KingChatOk")]
+    [InlineData("tap MineCloseButton")]
+    [InlineData("escape")]
+    public void OkCompletesTheTextThenClosingRunsTheCloseActionOnce(string close)
+    {
+        Open(1);
+        Run("tap KingChatOk");
+        Assert.Equal(LocalizationManager.GetText("KING", "OPENED_MINE_1_TEXT"), Text("KingChatText"));
+        Run(close);
+        Run(close);
+        Assert.Equal(1, mClosed);
+        Assert.Null(Top);
+        Assert.Equal(1f, MusicVolume);
+    }
+
+    [Theory]
+    [InlineData(45, "0:45")]
+    [InlineData(120, "2:00")]
+    [InlineData(1570, "26:10")]
+    public void GameHoursCountWholeHoursAndMinutes(int minutes, string shown)
+    {
+        Assert.Equal(shown, new TimeSpan(0, minutes, 0).ToGameHoursStringFormat());
+    }
+
+    [Fact]
+    public void TwoMessagesOpenedAndClosedLeaveTheMusicUp()
+    {
+        Open(1);
+        Open(3);
+        Run("escape");
+        Run("escape");
+        Assert.True(MusicVolume < 1f);
+        Run("escape");
+        Run("escape");
+        Assert.Equal(2, mClosed);
+        Assert.Equal(1f, MusicVolume);
+    }
+}
