@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace peldador.MedievalToyWars
 {
-    /// <summary>The player's saved choices and progress flags, in PlayerPrefs, with a new player's values as defaults.</summary>
     public static class SaveManagerAdditions
     {
         public static bool IsNotificationAllowed()

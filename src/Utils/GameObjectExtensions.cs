@@ -4,7 +4,7 @@ namespace peldador.Utils
 {
     public static class GameObjectExtensions
     {
-        /// <summary>The world size of what the object shows (its sprites and texts), with its children's when asked.</summary>
+        /// <summary>The world size of its sprites and texts.</summary>
         public static Vector3 GetSize(this GameObject gameObject, bool includeChildren = false)
         {
             Bounds? total = null;
@@ -18,7 +18,7 @@ namespace peldador.Utils
                 }
 
                 Bounds bounds = sprite != null ? sprite.GetBounds() : text.GetBounds();
-                bounds.center = bounds.center + part.transform.position;
+                bounds.center += part.transform.position;
                 if (total.HasValue)
                 {
                     bounds.Encapsulate(total.Value);

@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace peldador.Utils
 {
-    /// <summary>Calls actions after a time of game time, a given number of times.</summary>
     public static class GameTimeScheduler
     {
         public enum ScheduleType
@@ -17,7 +16,6 @@ namespace peldador.Utils
             Runner.Instance.Entries.Add(new Entry { Action = action, TimesLeft = times, Interval = interval });
         }
 
-        /// <summary>Removes every pending call of the action (the same method of the same object).</summary>
         public static void RemoveAll(Action action)
         {
             Runner.Instance.Entries.RemoveAll(entry => entry.Action == action);
@@ -27,8 +25,7 @@ namespace peldador.Utils
         {
             public Action Action;
             public int TimesLeft;
-            public float Interval;
-            public float Elapsed;
+            public float Interval, Elapsed;
         }
 
         private class Runner : MonoSingleton<Runner>

@@ -4,12 +4,11 @@ using UnityEngine;
 
 namespace peldador.Utils
 {
-    /// <summary>The game's texts, by category and key, from the English table in Resources.</summary>
     public static class LocalizationManager
     {
         private static Dictionary<string, Dictionary<string, string>> sTable;
 
-        /// <summary>Never null: a missing key gives the key itself, and no key an empty text.</summary>
+        /// <summary>A missing key gives the key itself, and no key an empty text.</summary>
         public static string GetText(string category, string key)
         {
             if (sTable == null)

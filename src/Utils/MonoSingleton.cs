@@ -2,10 +2,6 @@ using UnityEngine;
 
 namespace peldador.Utils
 {
-    /// <summary>
-    /// A component that exists once, on an object of its own that is kept across scene loads; it is
-    /// made the first time it is asked for (again after the engine destroyed it).
-    /// </summary>
     public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
     {
         private static T sInstance;

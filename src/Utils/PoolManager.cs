@@ -5,16 +5,11 @@ using UnityEngine;
 
 namespace peldador.Utils
 {
-    /// <summary>
-    /// Pools of views, one for each PoolElementDescriptor resource path. Pooled objects live under the
-    /// manager, inactive while in their pool.
-    /// </summary>
     public class PoolManager : MonoSingleton<PoolManager>
     {
         private readonly Dictionary<string, Stack<GameObject>> mPools = new Dictionary<string, Stack<GameObject>>();
         private readonly Dictionary<GameObject, string> mOwners = new Dictionary<GameObject, string>();
 
-        /// <summary>An active instance of the prefab named in T's PoolElementDescriptor, reused when one is in the pool.</summary>
         public T PopWithoutPoolElement<T>() where T : Component
         {
             PoolElementDescriptorAttribute descriptor = (PoolElementDescriptorAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(PoolElementDescriptorAttribute));
@@ -33,7 +28,6 @@ namespace peldador.Utils
             return element.GetComponent<T>();
         }
 
-        /// <summary>Deactivates a pooled object and returns it to its pool; one already there stays once.</summary>
         public void Push(GameObject element)
         {
             string path;

@@ -1,9 +1,5 @@
-// Stand-in for the Unity engine's Resources and prefabs: Resources.Load reads Resources/<path>.json beside
-// the program; there is no sound here, so every audio clip is a blank one named after its path. A prefab
-// is one node per object: name, position, active, components (serialized members by name) and children.
-// Object.Instantiate builds a live object from it, setting the serialized members before Awake, as Unity's
-// deserializer does: a GameObject or component member names an object of the same prefab, a vector or
-// colour is an array of numbers, an enum is its member's name.
+// Stand-in for the Unity engine's Resources: Resources/<path>.json files (audio clips are blank). A prefab node has
+// name, position, active, components (members by name: objects by name, vectors as arrays) and children.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -11,141 +7,124 @@ using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 
-namespace UnityEngine
+namespace UnityEngine;
+
+public class TextAsset : Object { public string text { get; internal set; } }
+
+public static class Resources
 {
-    public class TextAsset : Object
+    public static T Load<T>(string path) where T : Object
     {
-        public string text { get; internal set; }
+        string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+        return typeof(T) == typeof(AudioClip) ? new AudioClip { name = Path.GetFileName(path) } as T
+            : !File.Exists(file) ? null
+            : typeof(T) == typeof(TextAsset) ? new TextAsset { text = File.ReadAllText(file) } as T
+            : Load(JsonDocument.Parse(File.ReadAllText(file)).RootElement) as T;
     }
 
-    public static class Resources
+    private static GameObject Load(JsonElement root) => new GameObject(root.GetProperty("name").GetString(), false) { mPrefab = root };
+}
+
+internal class Prefab
+{
+    private readonly Dictionary<string, GameObject> mByName = new Dictionary<string, GameObject>();
+    private readonly List<(Component, JsonElement)> mMembers = new List<(Component, JsonElement)>();
+
+    internal static GameObject Build(JsonElement root)
     {
-        public static T Load<T>(string path) where T : Object
+        Prefab prefab = new Prefab();
+        GameObject go = prefab.Build(root, null);
+        foreach ((Component component, JsonElement values) in prefab.mMembers)
         {
-            string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
-            if (typeof(T) == typeof(AudioClip))
+            foreach (JsonProperty member in values.EnumerateObject())
             {
-                return new AudioClip { name = Path.GetFileName(path) } as T;
+                prefab.Set(component, member);
             }
-
-            if (!File.Exists(file))
-            {
-                return null;
-            }
-
-            if (typeof(T) == typeof(TextAsset))
-            {
-                return new TextAsset { text = File.ReadAllText(file) } as T;
-            }
-
-            JsonElement root = JsonDocument.Parse(File.ReadAllText(file)).RootElement;
-            return new GameObject(root.GetProperty("name").GetString(), false) { mPrefab = root } as T;
         }
+
+        if (go.activeInHierarchy)
+        {
+            go.Propagate(true);
+        }
+
+        return go;
     }
 
-    internal static class Prefab
+    private GameObject Build(JsonElement node, Transform parent)
     {
-        internal static GameObject Build(JsonElement root)
+        string name = node.GetProperty("name").GetString();
+        GameObject go = mByName[name] = new GameObject(name);
+        if (node.TryGetProperty("active", out JsonElement value) && !value.GetBoolean())
         {
-            Dictionary<string, GameObject> byName = new Dictionary<string, GameObject>();
-            List<(Component, JsonElement)> members = new List<(Component, JsonElement)>();
-            GameObject go = Build(root, null, byName, members);
-            foreach ((Component component, JsonElement values) in members)
-            {
-                foreach (JsonProperty member in values.EnumerateObject())
-                {
-                    Set(component, member, byName);
-                }
-            }
-
-            if (go.activeInHierarchy)
-            {
-                go.Propagate(true);
-            }
-
-            return go;
+            go.SetActive(false);
         }
 
-        private static GameObject Build(JsonElement node, Transform parent, Dictionary<string, GameObject> byName, List<(Component, JsonElement)> members)
+        go.transform.parent = parent;
+        if (node.TryGetProperty("position", out value))
         {
-            GameObject go = byName[node.GetProperty("name").GetString()] = new GameObject(node.GetProperty("name").GetString());
-            if (node.TryGetProperty("active", out JsonElement value) && !value.GetBoolean())
-            {
-                go.SetActive(false);
-            }
-
-            go.transform.parent = parent;
-            if (node.TryGetProperty("position", out value))
-            {
-                go.transform.localPosition = (Vector3)Convert(value, typeof(Vector3), byName);
-            }
-
-            foreach (JsonProperty component in node.TryGetProperty("components", out value) ? value.EnumerateObject() : default)
-            {
-                Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == component.Name && typeof(Component).IsAssignableFrom(t));
-                members.Add((go.AddComponentQuietly(type), component.Value));
-            }
-
-            foreach (JsonElement child in node.TryGetProperty("children", out value) ? value.EnumerateArray() : default)
-            {
-                Build(child, go.transform, byName, members);
-            }
-
-            return go;
+            go.transform.localPosition = (Vector3)Convert(value, typeof(Vector3));
         }
 
-        private static void Set(Component component, JsonProperty member, Dictionary<string, GameObject> byName)
+        foreach (JsonProperty component in node.TryGetProperty("components", out value) ? value.EnumerateObject() : default)
         {
-            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (Type type = component.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(member.Name, flags);
-                PropertyInfo property = type.GetProperty(member.Name, flags);
-                if (field != null || property != null)
-                {
-                    object value = Convert(member.Value, field?.FieldType ?? property.PropertyType, byName);
-                    if (field != null)
-                    {
-                        field.SetValue(component, value);
-                    }
-                    else
-                    {
-                        property.SetValue(component, value);
-                    }
-
-                    return;
-                }
-            }
-
-            throw new MissingFieldException(component.GetType().Name, member.Name);
+            Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes()).First(t => t.Name == component.Name && typeof(Component).IsAssignableFrom(t));
+            mMembers.Add((go.AddComponentQuietly(type), component.Value));
         }
 
-        private static object Convert(JsonElement value, Type type, Dictionary<string, GameObject> byName)
+        foreach (JsonElement child in node.TryGetProperty("children", out value) ? value.EnumerateArray() : default)
         {
-            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
-            {
-                GameObject named = byName[value.GetString()];
-                return type == typeof(GameObject) ? named : (object)named.GetComponent(type);
-            }
-
-            if (type.IsArray)
-            {
-                object[] items = value.EnumerateArray().Select(v => Convert(v, type.GetElementType(), byName)).ToArray();
-                Array array = Array.CreateInstance(type.GetElementType(), items.Length);
-                Array.Copy(items, array, items.Length);
-                return array;
-            }
-
-            if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Color))
-            {
-                List<float> f = value.EnumerateArray().Select(v => v.GetSingle()).ToList();
-                f.AddRange(new[] { 0f, 0f, 1f }.Skip(f.Count - 1));
-                return type == typeof(Vector2) ? new Vector2(f[0], f[1]) : type == typeof(Vector3) ? (object)new Vector3(f[0], f[1], f[2]) : new Color(f[0], f[1], f[2], f[3]);
-            }
-
-            return type.IsEnum ? Enum.Parse(type, value.GetString())
-                : value.ValueKind == JsonValueKind.String ? value.GetString()
-                : value.ValueKind == JsonValueKind.Number ? System.Convert.ChangeType(value.GetDouble(), type) : (object)value.GetBoolean();
+            Build(child, go.transform);
         }
+
+        return go;
+    }
+
+    private void Set(Component component, JsonProperty member)
+    {
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+        for (Type type = component.GetType(); type != null; type = type.BaseType)
+        {
+            if (type.GetField(member.Name, flags) is FieldInfo field)
+            {
+                field.SetValue(component, Convert(member.Value, field.FieldType));
+                return;
+            }
+
+            if (type.GetProperty(member.Name, flags) is PropertyInfo property)
+            {
+                property.SetValue(component, Convert(member.Value, property.PropertyType));
+                return;
+            }
+        }
+
+        throw new MissingFieldException(component.GetType().Name, member.Name);
+    }
+
+    private object Convert(JsonElement value, Type type)
+    {
+        if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+        {
+            GameObject named = mByName[value.GetString()];
+            return type == typeof(GameObject) ? named : (object)named.GetComponent(type);
+        }
+
+        if (type.IsArray)
+        {
+            object[] items = value.EnumerateArray().Select(v => Convert(v, type.GetElementType())).ToArray();
+            Array array = Array.CreateInstance(type.GetElementType(), items.Length);
+            items.CopyTo(array, 0);
+            return array;
+        }
+
+        if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Color))
+        {
+            List<float> f = value.EnumerateArray().Select(v => v.GetSingle()).ToList();
+            f.AddRange(new[] { 0f, 0f, 1f }.Skip(f.Count - 1));
+            return type == typeof(Vector2) ? new Vector2(f[0], f[1]) : type == typeof(Vector3) ? (object)new Vector3(f[0], f[1], f[2]) : new Color(f[0], f[1], f[2], f[3]);
+        }
+
+        return type.IsEnum ? Enum.Parse(type, value.GetString())
+            : value.ValueKind == JsonValueKind.String ? value.GetString()
+            : value.ValueKind == JsonValueKind.Number ? System.Convert.ChangeType(value.GetDouble(), type) : (object)value.GetBoolean();
     }
 }

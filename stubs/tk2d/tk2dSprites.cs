@@ -1,6 +1,4 @@
-// Stand-in for the 2D Toolkit plug-in's sprites: collections of sprite definitions, and sprites that hold
-// their collection, sprite, scale, colour and (sliced) dimensions and report their bounds. There is no art
-// here: a sprite that no collection holds is a blank definition, shown at the sprite's placeholder size.
+// Stand-in for the 2D Toolkit plug-in's sprites and their collections; no art: unknown sprites are blank placeholders.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -17,13 +15,13 @@ public class tk2dSpriteCollectionData
     public string name;
     public readonly List<tk2dSpriteDefinition> spriteDefinitions = new List<tk2dSpriteDefinition>();
 
-    // The collection of that name; a blank one the first time it is asked for.
+    // A blank one the first time it is asked for.
     public static tk2dSpriteCollectionData Named(string name) =>
         sByName.TryGetValue(name, out tk2dSpriteCollectionData found) ? found : sByName[name] = new tk2dSpriteCollectionData { name = name };
 
     public int GetSpriteIdByName(string spriteName)
     {
-        if (spriteDefinitions.FindIndex(d => d.name == spriteName) < 0)
+        if (!spriteDefinitions.Exists(d => d.name == spriteName))
         {
             spriteDefinitions.Add(new tk2dSpriteDefinition { name = spriteName });
         }
@@ -44,13 +42,9 @@ public class tk2dSpriteCollectionData
 
 public class tk2dBaseSprite : MonoBehaviour
 {
-    [SerializeField]
-    private string collection = "GUI";
-    [SerializeField]
-    private string sprite = "blank";
-    // The placeholder art's size in world units at scale 1.
-    [SerializeField]
-    private Vector2 size = Vector2.one;
+    [SerializeField] private string collection = "GUI", sprite = "blank";
+    // The placeholder's size in world units at scale 1.
+    [SerializeField] private Vector2 size = Vector2.one;
     private tk2dSpriteCollectionData mCollection;
     private int mSpriteId = -1;
 
@@ -71,13 +65,11 @@ public class tk2dBaseSprite : MonoBehaviour
         return SetSprite(spriteName);
     }
 
-    // Local bounds, centred on the sprite's position.
+    // Local, centred on the sprite's position.
     public virtual Bounds GetBounds() => new Bounds(Vector3.zero, new Vector3(size.x * scale.x, size.y * scale.y, 0));
 }
 
-public class tk2dSprite : tk2dBaseSprite
-{
-}
+public class tk2dSprite : tk2dBaseSprite { }
 
 public class tk2dSlicedSprite : tk2dBaseSprite
 {

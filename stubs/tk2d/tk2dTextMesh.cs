@@ -1,5 +1,4 @@
-// Stand-in for the 2D Toolkit plug-in's text mesh: it holds its text, limits, colour and scale, and Commit()
-// lays the text out with a fixed-width measure (wrapping at wordWrapWidth), so its bounds grow with its lines.
+// Stand-in for the 2D Toolkit plug-in's text mesh: Commit() lays the text out in fixed-width lines wrapped at wordWrapWidth.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,27 +6,18 @@ using UnityEngine;
 
 public class tk2dTextMesh : MonoBehaviour
 {
-    // Advance of one character and height of one line, in font units of 0.01 world units at scale 1.
+    // Advance of a character and height of a line, in 0.01 world units at scale 1.
     public const int CharWidth = 20, LineHeight = 40;
 
     private string mText = "";
-    public int maxChars = 16;
-    public int wordWrapWidth;
+    public int maxChars = 16, wordWrapWidth;
     public Color color = Color.white;
     public Vector3 scale = Vector3.one;
 
     // As in the plug-in, a new text is laid out again.
-    public string text
-    {
-        get => mText;
-        set
-        {
-            mText = value;
-            Commit();
-        }
-    }
+    public string text { get => mText; set { mText = value; Commit(); } }
 
-    // The lines of the last Commit.
+    // Of the last Commit.
     public string[] Lines { get; private set; }
 
     private void Awake() => Commit();
@@ -56,7 +46,7 @@ public class tk2dTextMesh : MonoBehaviour
         Lines = lines.ToArray();
     }
 
-    // Local bounds of the committed lines, centred on the text's position.
+    // Local, centred on the text's position.
     public Bounds GetBounds() =>
         new Bounds(Vector3.zero, new Vector3(Lines.Max(l => l.Length) * CharWidth * 0.01f * scale.x, Lines.Length * LineHeight * 0.01f * scale.y, 0));
 }

@@ -4,10 +4,6 @@ using UnityEngine;
 
 namespace peldador.MedievalToyWars.Analytics
 {
-    /// <summary>
-    /// Kept across scene loads until the first time the player quits the game or opens a level: it
-    /// logs which came first, saves that it was broadcast, and goes.
-    /// </summary>
     public class FirstSessionClosedTheGameOrOpenedFirstLevelListener : MonoBehaviour
     {
         public static FirstSessionClosedTheGameOrOpenedFirstLevelListener Create()

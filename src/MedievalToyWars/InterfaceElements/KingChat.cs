@@ -14,10 +14,6 @@ namespace peldador.MedievalToyWars.InterfaceElements
         BottomRight
     }
 
-    /// <summary>
-    /// The king's speech bubble: it types its text a character at a time; its OK button first
-    /// completes the text, then runs the OK action.
-    /// </summary>
     public class KingChat : MonoBehaviour
     {
         private static readonly Vector3 BOTTOM_RIGHT_OK_POSITION = new Vector3(1.5f, -0.6f, -0.01f);
@@ -54,7 +50,7 @@ namespace peldador.MedievalToyWars.InterfaceElements
             }
         }
 
-        /// <summary>The text stays empty until StartSaying; a typing machine then types it out.</summary>
+        /// <summary>The text stays empty until StartSaying.</summary>
         public void Initialize(IInputReceivable owner, KingChatMode mode, string text, bool showOkButton, Action onOk)
         {
             mText = text;

@@ -15,7 +15,6 @@ namespace peldador.MedievalToyWars.Map
         public static readonly MapMessageCentral Instance = new MapMessageCentral();
     }
 
-    /// <summary>Where the map's indicators go: their layer, over the map.</summary>
     public static class MapIndicatorManager
     {
         public static DynamicInputReceivable Layer { get; private set; }
@@ -29,7 +28,7 @@ namespace peldador.MedievalToyWars.Map
         }
     }
 
-    /// <summary>The flags whose appearing animation the map plays on its next start, saved.</summary>
+    /// <summary>The flags whose appearing animation the map plays on its next start.</summary>
     public class FlagAnimationSetter
     {
         public static readonly FlagAnimationSetter Instance = new FlagAnimationSetter();
@@ -48,7 +47,7 @@ namespace peldador.MedievalToyWars.Map
 
         public List<LevelIdentification> PendingAnimations
         {
-            get { return PlayerPrefs.GetString(PENDING_KEY).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select(LevelNameProcessor.GetLevelOfSceneName).ToList(); }
+            get { return PlayerPrefs.GetString(PENDING_KEY).Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(LevelNameProcessor.GetLevelOfSceneName).ToList(); }
         }
 
         public void ClearPendingAnimations()
@@ -57,7 +56,6 @@ namespace peldador.MedievalToyWars.Map
         }
     }
 
-    /// <summary>The map elements' animations to play on the map's next start; nothing queues one yet.</summary>
     public class MapElementAnimationSetter
     {
         public static readonly MapElementAnimationSetter Instance = new MapElementAnimationSetter();

@@ -4,7 +4,6 @@ using UnityEngine;
 
 namespace peldador.MedievalToyWars.Views
 {
-    /// <summary>A view in which the king speaks: it makes his chat (Prefabs/KingChat), wires its OK button and its back key.</summary>
     public abstract class BaseKingChatView : IInputReceivable
     {
         private KingChat mKingChat;
@@ -29,7 +28,6 @@ namespace peldador.MedievalToyWars.Views
             RegisterButtonAction(KingChat.OkButton.name, (i) => { }, (i) => { KingChat.OnOkClicked(); });
         }
 
-        /// <summary>The back key completes the text while the king types.</summary>
         public override bool OnEscapeKeyDown()
         {
             if (KingChat.IsTyping)

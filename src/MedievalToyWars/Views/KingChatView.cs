@@ -1,7 +1,6 @@
 using System;
 using peldador.MedievalToyWars.InterfaceElements;
 using peldador.Utils.LayerSystem;
-using UnityEngine;
 
 namespace peldador.MedievalToyWars.Views
 {
@@ -18,7 +17,6 @@ namespace peldador.MedievalToyWars.Views
         public Action OnDismissed { get; private set; }
     }
 
-    /// <summary>The king says the datapack's text; OK removes the chat and runs its dismissal action.</summary>
     public class KingChatView : BaseKingChatView
     {
         private Action mOnDismissed;

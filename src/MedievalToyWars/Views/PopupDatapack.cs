@@ -11,7 +11,7 @@ namespace peldador.MedievalToyWars.Views
         ThreeButtons
     }
 
-    /// <summary>Each size is the popup's width, in the background's dimensions.</summary>
+    /// <summary>The popup's width, in the background's dimensions.</summary>
     public enum PopupSizes
     {
         Tiny = 500,
@@ -24,7 +24,6 @@ namespace peldador.MedievalToyWars.Views
         Bottom
     }
 
-    /// <summary>What a PopupView shows: its type, width, text, buttons and subviews.</summary>
     public class PopupDatapack
     {
         private readonly Dictionary<SubviewPosition, Subview> mSubviews = new Dictionary<SubviewPosition, Subview>();
@@ -34,7 +33,7 @@ namespace peldador.MedievalToyWars.Views
         {
         }
 
-        /// <param name="onCloseAction">Runs once the popup has gone, whichever way it was closed.</param>
+        /// <param name="onCloseAction">Runs once the popup has gone, however it was closed.</param>
         public PopupDatapack(PopupType type, PopupSizes size, string text, Action onCloseAction, params ButtonDefinition[] buttons)
         {
             PopupType = type;
@@ -64,7 +63,6 @@ namespace peldador.MedievalToyWars.Views
             return mSubviews[position];
         }
 
-        /// <summary>Shows the view above or below the text (one a position), the margins before and after it.</summary>
         public void AddSubview(GameObject view, SubviewPosition position, float zPosition, float beforeMargin, float afterMargin)
         {
             mSubviews[position] = new Subview { View = view, ZPosition = zPosition, BeforeMargin = beforeMargin, AfterMargin = afterMargin };
@@ -72,7 +70,6 @@ namespace peldador.MedievalToyWars.Views
 
         public class ButtonDefinition
         {
-            /// <param name="respondsBackButton">Whether the back key runs this button's action.</param>
             public ButtonDefinition(string title, Action actionToDo, bool respondsBackButton = false)
             {
                 Title = title;
@@ -87,15 +84,11 @@ namespace peldador.MedievalToyWars.Views
             public bool RespondsBackButton { get; private set; }
         }
 
-        /// <summary>A view shown above or below the popup's text.</summary>
         public class Subview
         {
             public GameObject View;
-            public float ZPosition;
-            public float BeforeMargin;
-            public float AfterMargin;
+            public float ZPosition, BeforeMargin, AfterMargin;
 
-            /// <summary>Runs when the popup has gone: the view goes with it.</summary>
             public void OnClose()
             {
                 UnityEngine.Object.Destroy(View);

@@ -19,16 +19,9 @@ namespace peldador.MedievalToyWars.Views
     {
         public StoreDatapack(StoreTabs tab, OpenStoreIntent intent)
         {
-            Tab = tab;
-            Intent = intent;
         }
-
-        public StoreTabs Tab { get; private set; }
-
-        public OpenStoreIntent Intent { get; private set; }
     }
 
-    /// <summary>The store, open on a tab that lists the tab's items by name.</summary>
     public class StoreView : IInputReceivable
     {
         [SerializeField]
@@ -37,7 +30,6 @@ namespace peldador.MedievalToyWars.Views
         [SerializeField]
         private tk2dTextMesh[] _itemNames;
 
-        /// <summary>Raised when the store has closed.</summary>
         public static event Action OnCloseStore;
 
         public static void BeginShowing(StoreDatapack datapack)

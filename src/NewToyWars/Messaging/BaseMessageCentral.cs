@@ -5,7 +5,6 @@ using peldador.Utils.LayerSystem;
 
 namespace peldador.NewToyWars.Messaging
 {
-    /// <summary>Queued messages, delivered one after another in a popup each once asked for.</summary>
     public abstract class BaseMessageCentral
     {
         private readonly Queue<string> mMessages = new Queue<string>();
@@ -25,7 +24,6 @@ namespace peldador.NewToyWars.Messaging
             mMessages.Enqueue(text);
         }
 
-        /// <summary>Shows each queued message in turn; a call while delivering does nothing.</summary>
         public void DeliverAllMessagesAndClear()
         {
             if (mDelivering)

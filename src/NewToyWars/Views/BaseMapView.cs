@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using peldador.MedievalToyWars;
 using peldador.MedievalToyWars.InterfaceElements;
 using peldador.MedievalToyWars.Map;
 using peldador.NewToyWars.Databases;
@@ -14,14 +13,8 @@ using UnityEngine;
 
 namespace peldador.NewToyWars.Views
 {
-    /// <summary>
-    /// The map: a flag for each unlocked or completed level under the scrolling area, which a drag
-    /// scrolls (the camera's centre stays inside BoundsOfMap) and where a tap on a flag opens its level.
-    /// It is a layer of its own; its start plays the pending map animations.
-    /// </summary>
     public abstract class BaseMapView : IInputReceivable
     {
-        /// <summary>Where the first flag stands from the map's top left, and how far each next one is.</summary>
         private static readonly Vector3 FIRST_FLAG_POSITION = new Vector3(-1f, -3f, -0.1f);
         private const float FLAG_SPACING = -2.6f;
 
@@ -33,7 +26,7 @@ namespace peldador.NewToyWars.Views
 
         protected abstract ScrollingArea RootScrollingArea { get; }
 
-        /// <summary>The range of the camera's centre on the map.</summary>
+        /// <summary>The range of the camera's centre.</summary>
         protected abstract Bounds BoundsOfMap { get; }
 
         protected LevelShortcut this[LevelIdentification levelIdentification]
@@ -84,7 +77,7 @@ namespace peldador.NewToyWars.Views
             return true;
         }
 
-        /// <summary>Plays each pending flag animation; the finished players are no longer counted when the finish hook runs.</summary>
+        /// <summary>A finished player is no longer counted when the finish hook runs.</summary>
         protected void PlayAnimations()
         {
             List<LevelIdentification> pending = FlagAnimationSetter.Instance.PendingAnimations;
@@ -113,7 +106,6 @@ namespace peldador.NewToyWars.Views
             DeliverMessagesWhenNoAnimationPlays();
         }
 
-        /// <summary>Opens the flag's level; OnAfterLoadingLevel runs once it is loaded.</summary>
         protected virtual void OnLevelShortcutClicked(LevelShortcut levelShortcut)
         {
             LoadingManager.LoadAnotherScene(LevelNameProcessor.GetSceneNameOfLevel(levelShortcut.Identification), OnAfterLoadingLevel);
@@ -136,21 +128,19 @@ namespace peldador.NewToyWars.Views
             }
         }
 
-        /// <summary>A flag, hidden while its appearing animation is pending.</summary>
         private void AddShortcut(LevelIdentification level, Vector3 position)
         {
             GameObject flag = Instantiate(Resources.Load<GameObject>("Prefabs/LevelShortcut"));
             flag.name = LevelNameProcessor.GetSceneNameOfLevel(level);
             flag.transform.parent = RootScrollingArea.transform;
             flag.transform.localPosition = position;
-            LevelShortcut shortcut = flag.GetComponent<LevelShortcut>();
+            LevelShortcut shortcut = mShortcuts[level] = flag.GetComponent<LevelShortcut>();
             shortcut.Identification = level;
-            mShortcuts[level] = shortcut;
             flag.SetActive(!FlagAnimationSetter.Instance.PendingAnimations.Contains(level));
             RegisterButtonAction(flag.name, (i) => { }, (i) => { OnLevelShortcutClicked(shortcut); });
         }
 
-        /// <summary>Moves the map with the touch, keeping the camera's centre (the opposite of the area's position) inside the bounds.</summary>
+        /// <summary>Keeps the camera's centre (the opposite of the area's position) inside the bounds.</summary>
         private void Scroll(Vector3 delta)
         {
             Vector3 centre = Vector3.zero - (RootScrollingArea.transform.localPosition + delta);

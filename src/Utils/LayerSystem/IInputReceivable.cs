@@ -4,18 +4,13 @@ using UnityEngine;
 
 namespace peldador.Utils.LayerSystem
 {
-    /// <summary>
-    /// A layer of the LayerManager's stack. It receives the layer's calls and the input that reaches
-    /// it; a touch runs the actions registered under the name of the touched button (an object with
-    /// a BoxCollider): the press action when the touch begins, the click action when it ends.
-    /// </summary>
+    /// <summary>A layer: a touch on a button (a BoxCollider) runs its press action as it begins, its click action as it ends.</summary>
     public abstract class IInputReceivable : MonoBehaviour
     {
         private readonly Dictionary<string, Action<GameObject>[]> mButtonActions = new Dictionary<string, Action<GameObject>[]>();
 
         public abstract void OnStart();
 
-        /// <summary>Returns whether the key was consumed.</summary>
         public virtual bool OnEscapeKeyDown()
         {
             return false;
@@ -33,7 +28,7 @@ namespace peldador.Utils.LayerSystem
         {
         }
 
-        /// <summary>Returns whether the touch was consumed: it hit one of this layer's buttons.</summary>
+        /// <summary>Consumed when it hits one of this layer's buttons.</summary>
         public virtual bool OnTouch(Vector3 screenPosition, InputManager.TouchPhases touchPhase, int fingerId)
         {
             foreach (BoxCollider button in GetComponentsInChildren<BoxCollider>())

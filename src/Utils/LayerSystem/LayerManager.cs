@@ -5,13 +5,7 @@ using UnityEngine;
 
 namespace peldador.Utils.LayerSystem
 {
-    /// <summary>
-    /// Keeps the stack of layers. A layer comes in with OnDataPackReceived, OnStart and
-    /// OnLayerEffectStarted(false), then OnLayerEffectFinished(false) after its show effect; it goes with
-    /// OnLayerEffectStarted(true), then OnLayerEffectFinished(true) after its removal effect. Touches go to
-    /// the top layer first and fall to the one below while not consumed, unless the layer shows a fade,
-    /// which keeps them from the layers below; the back key goes to the top layer.
-    /// </summary>
+    /// <summary>The stack of layers: a touch falls from the top layer down while not consumed, but not past a fade.</summary>
     public class LayerManager : MonoSingleton<LayerManager>
     {
         public const float EffectDuration = 0.25f;
@@ -23,16 +17,14 @@ namespace peldador.Utils.LayerSystem
             ListenInputs = true;
         }
 
-        /// <summary>While false no layer gets input.</summary>
         public bool ListenInputs { get; set; }
 
-        /// <summary>The layers, bottom to top.</summary>
+        /// <summary>Bottom to top.</summary>
         public IEnumerable<GameObject> Layers
         {
             get { return mLayers.Select(layer => layer.Object).Where(layer => layer != null); }
         }
 
-        /// <summary>Input is listened to and no layer effect is running.</summary>
         public bool IsSettled
         {
             get { return ListenInputs && !mLayers.Any(layer => layer.EffectLeft > 0); }
@@ -58,8 +50,6 @@ namespace peldador.Utils.LayerSystem
             return mLayers.Select(layer => layer.Object.GetComponent<Camera>()).Where(c => c != null).Select(c => c.depth).DefaultIfEmpty(0f).Max();
         }
 
-        /// <param name="showFade">A dimming fade behind the layer that also keeps touches from the layers below.</param>
-        /// <param name="withEffect">Whether the layer comes in with a show effect or at once.</param>
         /// <param name="blocksInputDuringEffect">Whether no layer gets input while this one's effect runs.</param>
         public void AddLayerOnTop(GameObject layer, bool showFade = true, object dataPack = null, bool withEffect = true, bool blocksInputDuringEffect = true)
         {
@@ -84,12 +74,7 @@ namespace peldador.Utils.LayerSystem
             }
         }
 
-        /// <summary>
-        /// Starts the layer's removal effect; once it ends the layer leaves the stack and, when asked,
-        /// is destroyed. A layer with a destroy method of its own (a pooled view) is never destroyed here:
-        /// it goes back through that method.
-        /// </summary>
-        /// <param name="showFade">Whether the fade stays behind the layer while it leaves.</param>
+        /// <summary>A layer with a destroy method of its own (pooled) is never destroyed here.</summary>
         public void RemoveLayer(GameObject layer, bool showFade = true, bool destroy = true)
         {
             Layer entry = mLayers.FirstOrDefault(l => l.Object == layer && !l.Removing);
@@ -105,7 +90,7 @@ namespace peldador.Utils.LayerSystem
             entry.Receivable.OnLayerEffectStarted(true);
         }
 
-        /// <summary>Takes the layer off the stack at once: no effect, no effect calls, nothing destroyed; its fade goes with it.</summary>
+        /// <summary>No effect, no effect calls, nothing destroyed.</summary>
         public void RemoveLayerInstantly(GameObject layer, bool showFade = true)
         {
             mLayers.RemoveAll(l => l.Object == layer);
@@ -160,10 +145,7 @@ namespace peldador.Utils.LayerSystem
         {
             public GameObject Object;
             public IInputReceivable Receivable;
-            public bool ShowFade;
-            public bool BlocksInputDuringEffect;
-            public bool Removing;
-            public bool DestroyWhenRemoved;
+            public bool ShowFade, BlocksInputDuringEffect, Removing, DestroyWhenRemoved;
             public float EffectLeft;
         }
     }

@@ -10,7 +10,6 @@ namespace peldador.Utils.Review
         Sure
     }
 
-    /// <summary>The store's review page, whose address is the setting REVIEW_PAGE_URL in Resources/Settings.</summary>
     public static class ReviewManager
     {
         private static string ReviewPageUrl
