@@ -8,6 +8,7 @@ using peldador.MedievalToyWars;
 using peldador.MedievalToyWars.Views;
 using peldador.NewToyWars.Levels;
 using peldador.NewToyWars.Loading;
+using peldador.Utils;
 using peldador.Utils.LayerSystem;
 using peldador.Utils.Pause;
 using UnityEngine;
@@ -87,30 +88,36 @@ public static class Program
                     new MineUnlockDatapack(new MineIdentification(mine[0]), mine[1], mine[2], () => Console.WriteLine("mine close action ran")));
                 break;
             case "pause":
+            case "win":
+            case "lose":
                 BaseLevelController level = UnityEngine.Object.FindObjectOfType<BaseLevelController>();
                 if (level == null)
                 {
-                    Console.WriteLine("pause works in a level scene");
+                    Console.WriteLine(words[0] + " works in a level scene");
+                }
+                else if (words[0] == "pause")
+                {
+                    level.ShowPauseMenu();
                 }
                 else
                 {
-                    level.ShowPauseMenu();
+                    level.EndLevel(words[0] == "win", words[0] == "win" ? (NumberOfStars)int.Parse(argument) : NumberOfStars.One);
                 }
 
                 break;
             default:
-                Console.WriteLine("commands: tap NAME, escape, drag DX DY, wait SECONDS, notifications, hourglass on|off, pause, mine ID REWARD MINUTES");
+                Console.WriteLine("commands: tap NAME, escape, drag DX DY, wait SECONDS, notifications, hourglass on|off, pause, win STARS, lose, mine ID REWARD MINUTES");
                 break;
         }
 
         Settle();
     }
 
-    // Runs frames until the input has been read and the layer effects and loadings are over.
+    // Runs frames until the input has been read and the layer effects, code animations and loadings are over.
     public static void Settle()
     {
         Wait(0.3f);
-        for (int frames = 0; frames < 300 && !LayerManager.Instance.IsSettled; frames++)
+        for (int frames = 0; frames < 300 && !(LayerManager.Instance.IsSettled && !CodeAnimationManager.Instance.HasRunningAnimations); frames++)
         {
             Time.RunFrame(FrameTime);
         }

@@ -27,10 +27,7 @@ using peldador.NewToyWars.Messaging;
 using peldador.NewToyWars.Destroyer;
 using peldador.NewToyWars.Attributes;
 using peldador.Ads;
-using peldador.NewToyWars.Orm.Helpers;
-using peldador.NewToyWars.Save;
 using peldador.NewToyWars.Levels.Identification;
-using peldador.NewToyWars.Serializables;
 using peldador.NewToyWars.Databases;
 
 using peldador.tk2d;

@@ -44,6 +44,17 @@ namespace peldador.MedievalToyWars
             Play("GameStart");
         }
 
+        /// <summary>The star sounds count from 1.</summary>
+        public static void PlayStarSound(int index)
+        {
+            Play("Star" + index);
+        }
+
+        public static void PlayGameEndedSound(bool won)
+        {
+            Play(won ? "Win" : "Lose");
+        }
+
         public static void PlaySlideEffect(bool forward)
         {
             Play(forward ? "SlideForward" : "SlideBack");

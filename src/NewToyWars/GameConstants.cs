@@ -7,6 +7,18 @@ namespace peldador.NewToyWars
         /// <summary>The loading text fades to grey and back to white, once a second.</summary>
         public static readonly TimedValues<Color> LOADING_TEXT_ANIMATION_COLORS = new TimedValues<Color>(
             new[] { 0.5f, 0.5f }, new[] { new Color(0.5f, 0.5f, 0.5f), Color.white }, Color.white);
+
+        /// <summary>A star grows from nothing past its size, then settles.</summary>
+        public static readonly TimedScales TIME_AND_SCALE_FOR_STARS_IN_GAME_OVER = new TimedScales(
+            new[] { 0.2f, 0.1f }, new[] { new Vector3(1.2f, 1.2f, 1), Vector3.one }, new Vector3(0, 0, 1));
+
+        public static readonly TimedScales TIME_AND_SCALE_FOR_BUTTONS_IN_GAME_OVER = new TimedScales(
+            new[] { 0.2f }, new[] { Vector3.one }, new Vector3(0, 0, 1));
+
+        public static readonly Color WON_LEVEL_MARK_COLOR = new Color(0.2f, 0.4f, 1f);
+
+        /// <summary>One a chapter.</summary>
+        public static readonly Color[] LOST_LEVEL_MARK_COLORS = { new Color(0.8f, 0.1f, 0.1f), new Color(0.6f, 0.1f, 0.4f) };
     }
 
     /// <summary>An animation's steps: the time to reach each value, and the value it starts from.</summary>
@@ -36,6 +48,23 @@ namespace peldador.NewToyWars
         public T GetFirstValue()
         {
             return mFirstValue;
+        }
+    }
+
+    public class TimedScales : TimedValues<Vector3>
+    {
+        public TimedScales(float[] times, Vector3[] scales, Vector3 firstScale) : base(times, scales, firstScale)
+        {
+        }
+
+        public Vector3[] GetScales()
+        {
+            return GetValues();
+        }
+
+        public Vector3 GetFirstScale()
+        {
+            return GetFirstValue();
         }
     }
 }

@@ -10,6 +10,11 @@ namespace peldador.Utils
     {
         private readonly List<AbstractCodeAnimation> mRunning = new List<AbstractCodeAnimation>();
 
+        public bool HasRunningAnimations
+        {
+            get { return mRunning.Count > 0; }
+        }
+
         /// <summary>Starts the animation from its beginning on the targets (each element is one target).</summary>
         public void ActivateAnimation(AbstractCodeAnimation animation, params object[] targets)
         {

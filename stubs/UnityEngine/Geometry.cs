@@ -27,6 +27,7 @@ public struct Vector3
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+    public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp(t, 0, 1);
 }
 
 public struct Bounds
@@ -63,4 +64,5 @@ public struct Color
 public static class Mathf
 {
     public static float Clamp(float value, float min, float max) => Math.Max(min, Math.Min(max, value));
+    public static int RoundToInt(float f) => (int)Math.Round(f);
 }

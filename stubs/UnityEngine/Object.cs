@@ -210,6 +210,7 @@ public class Transform : Component
     private Transform mParent;
 
     public Vector3 localPosition { get; set; }
+    public Vector3 localScale { get; set; } = Vector3.one;
 
     public Vector3 position
     {

@@ -19,7 +19,13 @@ namespace peldador.MedievalToyWars.Views
     {
         public StoreDatapack(StoreTabs tab, OpenStoreIntent intent)
         {
+            Tab = tab;
+            Intent = intent;
         }
+
+        public StoreTabs Tab { get; private set; }
+
+        public OpenStoreIntent Intent { get; private set; }
     }
 
     public class StoreView : IInputReceivable

@@ -16,6 +16,14 @@ namespace peldador.NewToyWars.Databases
             get { return Enumerable.Range(0, LEVELS_PER_CHAPTER.Length).SelectMany(c => GetChapter(new LevelIdentification(c, 0)).GetAllLevels()).ToList(); }
         }
 
+        /// <summary>The level after this one in the game, or null after the last.</summary>
+        public static LevelIdentification GetNextLevel(LevelIdentification level)
+        {
+            List<LevelIdentification> levels = AllLevels;
+            int next = levels.IndexOf(level) + 1;
+            return next < levels.Count ? levels[next] : null;
+        }
+
         public static Chapter GetChapter(LevelIdentification level)
         {
             return new Chapter(Enumerable.Range(0, LEVELS_PER_CHAPTER[level.ChapterId]).Select(i => new LevelIdentification(level.ChapterId, i)).ToList());

@@ -1,4 +1,6 @@
 using System;
+using peldador.MedievalToyWars.Map;
+using peldador.NewToyWars.Databases;
 using peldador.NewToyWars.Levels.Identification;
 using UnityEngine;
 
@@ -12,30 +14,68 @@ namespace peldador.NewToyWars.Levels
         Completed
     }
 
+    public enum NumberOfStars
+    {
+        One = 1,
+        Two = 2,
+        Three = 3
+    }
+
     public class LevelProgress
     {
-        public LevelProgress(LevelStates levelState)
+        public LevelProgress(LevelStates levelState, int stars)
         {
             LevelState = levelState;
+            Stars = stars;
         }
 
         public LevelStates LevelState { get; private set; }
+
+        /// <summary>The best stars won in the level.</summary>
+        public int Stars { get; private set; }
     }
 
-    /// <summary>The levels' states, saved. The game's first level is unlocked from the start.</summary>
+    /// <summary>The levels' states and best stars, saved. The game's first level is unlocked from the start.</summary>
     public static class LevelStateManager
     {
-        private const string STATE_KEY_FORMAT = "{0}.State";
-
         public static LevelProgress GetLevelState(LevelIdentification level)
         {
             LevelStates first = level.ChapterId == 0 && level.LevelId == 0 ? LevelStates.Unlocked : LevelStates.Locked;
-            return new LevelProgress((LevelStates)Enum.Parse(typeof(LevelStates), PlayerPrefs.GetString(Key(level), first.ToString())));
+            return new LevelProgress((LevelStates)Enum.Parse(typeof(LevelStates), PlayerPrefs.GetString(Key(level, "State"), first.ToString())), PlayerPrefs.GetInt(Key(level, "Stars")));
         }
 
-        private static string Key(LevelIdentification level)
+        /// <summary>
+        /// The level counts as passed: completed, its best stars kept, and the next level unlocked, its
+        /// flag animation queued for the map when it is new.
+        /// </summary>
+        public static void CompleteLevel(LevelIdentification level, int stars)
         {
-            return string.Format(STATE_KEY_FORMAT, LevelNameProcessor.GetSceneNameOfLevel(level));
+            PlayerPrefs.SetString(Key(level, "State"), LevelStates.Completed.ToString());
+            PlayerPrefs.SetInt(Key(level, "Stars"), Math.Max(stars, GetLevelState(level).Stars));
+            LevelIdentification next = ChaptersDatabase.GetNextLevel(level);
+            if (next != null && GetLevelState(next).LevelState == LevelStates.Locked)
+            {
+                PlayerPrefs.SetString(Key(next, "State"), LevelStates.Unlocked.ToString());
+                FlagAnimationSetter.Instance.QueueFlagAnimation(next);
+            }
+        }
+
+        private static string Key(LevelIdentification level, string what)
+        {
+            return LevelNameProcessor.GetSceneNameOfLevel(level) + "." + what;
+        }
+    }
+
+    public static class UnlockAdvisor
+    {
+        /// <summary>The level after the running one is still locked.</summary>
+        public static bool IsPending
+        {
+            get
+            {
+                LevelIdentification next = ChaptersDatabase.GetNextLevel(LevelNameProcessor.GetLevelOfSceneName(Application.loadedLevelName));
+                return next != null && LevelStateManager.GetLevelState(next).LevelState == LevelStates.Locked;
+            }
         }
     }
 }

@@ -1,0 +1,21 @@
+using peldador.NewToyWars.Levels.Identification;
+
+namespace peldador.MedievalToyWars.ChapterDecoration
+{
+    /// <summary>Each chapter's art: its coin background in the GUI atlas and its own gameplay collection (blank placeholders).</summary>
+    public static class ChapterDataRetriever
+    {
+        public static string GetCoinBackgroundName(LevelIdentification level)
+        {
+            return "coin_background_" + (level.ChapterId + 1);
+        }
+    }
+
+    public static class GameplayTextureLoader
+    {
+        public static tk2dSpriteCollectionData GetGameplayTextureCollection(LevelIdentification level)
+        {
+            return tk2dSpriteCollectionData.Named("Chapter" + (level.ChapterId + 1));
+        }
+    }
+}
