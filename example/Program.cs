@@ -1,5 +1,5 @@
-// The host: it plays the engine's part. It reads one command a line, runs frames until the layer effects
-// settle and prints the screen: the layers from bottom to top, each with its active texts and buttons.
+// The host: it plays the engine's part. It reads one command a line, runs frames until the game settles
+// and prints the screen: the layers from bottom to top, each with its active texts and buttons.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -169,11 +169,6 @@ public static class Program
                     screen.AppendLine("  " + (isButton ? "button " + part.name + look + texts : texts.TrimStart()));
                 }
             }
-        }
-
-        foreach (LoadingView loading in UnityEngine.Object.FindObjectsOfType<LoadingView>())
-        {
-            screen.AppendLine("[" + loading.name + "] over every layer");
         }
 
         AudioSource music = UnityEngine.Object.FindObjectsOfType<AudioSource>().FirstOrDefault(source => source.loop);

@@ -26,6 +26,17 @@ public abstract class GameTest
         get { return LayerManager.Instance.Layers.LastOrDefault(); }
     }
 
+    /// <summary>The top layer's object of that name, shown or hidden.</summary>
+    protected static Transform Part(string name)
+    {
+        return Top.GetComponentsInChildren<Transform>(true).First(t => t.name == name);
+    }
+
+    protected static string Text(string name)
+    {
+        return Part(name).GetComponent<tk2dTextMesh>().text;
+    }
+
     protected static void Load(string scene)
     {
         peldador.NewToyWars.Loading.LoadingManager.LoadAnotherScene(scene);

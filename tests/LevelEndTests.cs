@@ -9,16 +9,6 @@ using Xunit;
 
 public class LevelEndTests : GameTest
 {
-    private static GameObject Part(string name)
-    {
-        return Top.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;
-    }
-
-    private static string Text(string name)
-    {
-        return Part(name).GetComponent<tk2dTextMesh>().text;
-    }
-
     private static string Diamonds
     {
         get { return PlayerPrefs.GetInt("Currency.Diamonds", 20).ToString(); }
@@ -53,14 +43,14 @@ public class LevelEndTests : GameTest
             Run("win " + stars);
             Run("wait 2");
         });
-        Assert.True(Part("BlueFlag").activeSelf && !Part("RedFlag").activeSelf);
+        Assert.True(Part("BlueFlag").gameObject.activeSelf && !Part("RedFlag").gameObject.activeSelf);
         Assert.Equal("LEVEL 2", Text("LevelIdentifier"));
         Assert.Equal(GameConstants.WON_LEVEL_MARK_COLOR.b, Part("LevelIdentifier").GetComponent<tk2dTextMesh>().color.b);
         Assert.Equal(stars + "/9", Text("NumberOfStars"));
-        Assert.Equal(stars, new[] { "LeftStar", "MiddleStar", "RightStar" }.Count(s => Part(s).activeSelf && Part(s).GetComponent<tk2dBaseSprite>().scale.x == 1f));
+        Assert.Equal(stars, new[] { "LeftStar", "MiddleStar", "RightStar" }.Count(s => Part(s).gameObject.activeSelf && Part(s).GetComponent<tk2dBaseSprite>().scale.x == 1f));
         Assert.Contains("sound: Win", printed);
         Assert.Contains(string.Concat(Enumerable.Range(1, stars).Select(i => "sound: Star" + i + "\n")), printed.Replace("\r", ""));
-        Assert.True(Part("RetryButton").activeSelf && Part("MapButton").activeSelf && Part("NextLevelButton").activeSelf);
+        Assert.True(Part("RetryButton").gameObject.activeSelf && Part("MapButton").gameObject.activeSelf && Part("NextLevelButton").gameObject.activeSelf);
     }
 
     [Theory]
@@ -84,8 +74,8 @@ public class LevelEndTests : GameTest
     {
         string printed = Lose(1);
         Assert.Contains("sound: Lose", printed);
-        Assert.True(Part("RedFlag").activeSelf && !Part("BlueFlag").activeSelf && !Part("NextLevelButton").activeSelf);
-        Assert.Equal(0.1f, Part("Skull").transform.localPosition.y, 3);
+        Assert.True(Part("RedFlag").gameObject.activeSelf && !Part("BlueFlag").gameObject.activeSelf && !Part("NextLevelButton").gameObject.activeSelf);
+        Assert.Equal(0.1f, Part("Skull").localPosition.y, 3);
         Assert.Equal((int)MapButtonSpriteKeys.UnlockWarning, Part("MapButton").GetComponent<tk2dBaseSprite>().spriteId);
         Run("tap RetryButton");
         Assert.Equal(1, PlayerPrefs.GetInt("SKIP_COUNTER"));
@@ -120,9 +110,9 @@ public class LevelEndTests : GameTest
     public void AtTheInterstitialThresholdALossLogsItAndTheButtonsStillShow()
     {
         Assert.Contains("analytics: TimeToShowInterstitial", Lose(3));
-        Assert.True(Part("RetryButton").activeSelf && Part("MapButton").activeSelf);
+        Assert.True(Part("RetryButton").gameObject.activeSelf && Part("MapButton").gameObject.activeSelf);
         Assert.False(RetryCounters.LevelRetryCounter.IsCounterReached("INTERSTITIAL_COUNTER"));
-        Assert.False(Part("SkipButton").activeSelf);
+        Assert.False(Part("SkipButton").gameObject.activeSelf);
     }
 
     [Fact]
@@ -148,7 +138,7 @@ public class LevelEndTests : GameTest
         Run("win 2");
         Run("wait 2");
         Assert.Same(screen, Top);
-        Assert.True(Part("BlueFlag").activeSelf && !Part("Skull").activeSelf && Part("NextLevelButton").activeSelf);
+        Assert.True(Part("BlueFlag").gameObject.activeSelf && !Part("Skull").gameObject.activeSelf && Part("NextLevelButton").gameObject.activeSelf);
     }
 
     [Fact]

@@ -15,11 +15,6 @@ public class MineTests : GameTest
         get { return UnityEngine.Object.FindObjectsOfType<AudioSource>().First(s => s.loop).volume; }
     }
 
-    private static string Text(string name)
-    {
-        return Top.GetComponentsInChildren<tk2dTextMesh>().First(t => t.name == name).text;
-    }
-
     private void Open(int mine)
     {
         LayerManager.Instance.AddLayerOnTop(ViewLoader.Instance.LoadView(ViewsNames.MineUnlockView), true,
@@ -36,7 +31,7 @@ public class MineTests : GameTest
         Assert.True(MusicVolume < 1f);
         Run("wait 2");
         Assert.Equal(LocalizationManager.GetText("KING", "OPENED_MINE_2_TEXT"), Text("KingChatText"));
-        Assert.Equal(1f, Top.GetComponentsInChildren<tk2dSprite>().First(s => s.name == "OuterAura").scale.x);
+        Assert.Equal(1f, Part("OuterAura").GetComponent<tk2dSprite>().scale.x);
     }
 
     [Theory]

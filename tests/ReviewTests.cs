@@ -21,21 +21,16 @@ public class ReviewTests : GameTest
         Program.Settle();
     }
 
-    private static Transform Part(string name)
-    {
-        return Top.GetComponentsInChildren<Transform>().First(t => t.name == name);
-    }
-
     [Fact]
     public void TheDialogShowsTheTextUnderTheStarsLaterLeftSureRightAndTheCloseButton()
     {
         Show();
-        Assert.Equal(ReviewTextProvider.GetReviewText(), Part("Text").GetComponent<tk2dTextMesh>().text);
+        Assert.Equal(ReviewTextProvider.GetReviewText(), Text("Text"));
         Assert.True(Part("5Stars").position.y > Part("Text").position.y);
         Assert.Equal("LATER", Part("Button0").GetComponentInChildren<tk2dTextMesh>().text);
         Assert.Equal("SURE", Part("Button1").GetComponentInChildren<tk2dTextMesh>().text);
         Assert.True(Part("Button0").position.x < Part("Button1").position.x);
-        Assert.NotNull(Part("CloseButton"));
+        Assert.True(Part("CloseButton").gameObject.activeSelf);
     }
 
     [Fact]

@@ -29,11 +29,6 @@ public class SettingsTests : GameTest
         SettingsView.OnCloseSettings -= Report;
     }
 
-    private static Transform Part(string name)
-    {
-        return Top.GetComponentsInChildren<Transform>(true).First(t => t.name == name);
-    }
-
     [Fact]
     public void OpeningPlacesTheAnchoredButtonsUnderMuteAndHidesRestoreAndCleanData()
     {
