@@ -3,31 +3,27 @@ using peldador.MedievalToyWars.Views;
 using peldador.NewToyWars;
 using peldador.NewToyWars.Levels;
 using peldador.NewToyWars.Levels.Identification;
-using peldador.Utils.LayerSystem;
 using UnityEngine;
 using Xunit;
 
 public class LevelEndTests : GameTest
 {
-    private static string Diamonds
+    private static bool Shown(string name)
     {
-        get { return PlayerPrefs.GetInt("Currency.Diamonds", 20).ToString(); }
+        return Part(name).gameObject.activeSelf;
     }
 
     private static string Lose(int times)
     {
-        string printed = "";
-        for (int i = 0; i < times; i++)
+        for (int i = 1; i < times; i++)
         {
-            Load("Level_1_2");
-            printed = Printed(() => Run("lose"));
-            Run("wait 1");
-            if (i < times - 1)
-            {
-                Run("tap RetryButton");
-            }
+            Lose(1);
+            Run("tap RetryButton");
         }
 
+        Load("Level_1_2");
+        string printed = Printed(() => Run("lose"));
+        Run("wait 1");
         return printed;
     }
 
@@ -35,7 +31,7 @@ public class LevelEndTests : GameTest
     [InlineData(1)]
     [InlineData(2)]
     [InlineData(3)]
-    public void AWinShowsTheBlueFlagTheStarsOneAfterAnotherAndThenTheButtons(int stars)
+    public void AWinShowsTheBlueFlagTheStarsInTurnThenTheButtons(int stars)
     {
         Load("Level_1_2");
         string printed = Printed(() =>
@@ -43,14 +39,14 @@ public class LevelEndTests : GameTest
             Run("win " + stars);
             Run("wait 2");
         });
-        Assert.True(Part("BlueFlag").gameObject.activeSelf && !Part("RedFlag").gameObject.activeSelf);
+        Assert.True(Shown("BlueFlag") && !Shown("RedFlag"));
         Assert.Equal("LEVEL 2", Text("LevelIdentifier"));
         Assert.Equal(GameConstants.WON_LEVEL_MARK_COLOR.b, Part("LevelIdentifier").GetComponent<tk2dTextMesh>().color.b);
         Assert.Equal(stars + "/9", Text("NumberOfStars"));
-        Assert.Equal(stars, new[] { "LeftStar", "MiddleStar", "RightStar" }.Count(s => Part(s).gameObject.activeSelf && Part(s).GetComponent<tk2dBaseSprite>().scale.x == 1f));
+        Assert.Equal(stars, new[] { "LeftStar", "MiddleStar", "RightStar" }.Count(s => Shown(s) && Part(s).GetComponent<tk2dBaseSprite>().scale.x == 1f));
         Assert.Contains("sound: Win", printed);
         Assert.Contains(string.Concat(Enumerable.Range(1, stars).Select(i => "sound: Star" + i + "\n")), printed.Replace("\r", ""));
-        Assert.True(Part("RetryButton").gameObject.activeSelf && Part("MapButton").gameObject.activeSelf && Part("NextLevelButton").gameObject.activeSelf);
+        Assert.True(Shown("RetryButton") && Shown("MapButton") && Shown("NextLevelButton"));
     }
 
     [Theory]
@@ -74,7 +70,7 @@ public class LevelEndTests : GameTest
     {
         string printed = Lose(1);
         Assert.Contains("sound: Lose", printed);
-        Assert.True(Part("RedFlag").gameObject.activeSelf && !Part("BlueFlag").gameObject.activeSelf && !Part("NextLevelButton").gameObject.activeSelf);
+        Assert.True(Shown("RedFlag") && !Shown("BlueFlag") && !Shown("NextLevelButton"));
         Assert.Equal(0.1f, Part("Skull").localPosition.y, 3);
         Assert.Equal((int)MapButtonSpriteKeys.UnlockWarning, Part("MapButton").GetComponent<tk2dBaseSprite>().spriteId);
         Run("tap RetryButton");
@@ -100,7 +96,7 @@ public class LevelEndTests : GameTest
     {
         Lose(4);
         string printed = Printed(() => Run("tap SkipButton"));
-        Assert.Equal("5", Diamonds);
+        Assert.Equal(5, PlayerPrefs.GetInt("Currency.Diamonds"));
         Assert.Single(printed.Split('\n'), l => l.Contains("SkippedWith=Diamonds"));
         Assert.Equal("Level_1_3", Application.loadedLevelName);
         Assert.Equal(LevelStates.Completed, LevelStateManager.GetLevelState(new LevelIdentification(0, 1)).LevelState);
@@ -110,9 +106,9 @@ public class LevelEndTests : GameTest
     public void AtTheInterstitialThresholdALossLogsItAndTheButtonsStillShow()
     {
         Assert.Contains("analytics: TimeToShowInterstitial", Lose(3));
-        Assert.True(Part("RetryButton").gameObject.activeSelf && Part("MapButton").gameObject.activeSelf);
+        Assert.True(Shown("RetryButton") && Shown("MapButton"));
         Assert.False(RetryCounters.LevelRetryCounter.IsCounterReached("INTERSTITIAL_COUNTER"));
-        Assert.False(Part("SkipButton").gameObject.activeSelf);
+        Assert.False(Shown("SkipButton"));
     }
 
     [Fact]
@@ -138,7 +134,7 @@ public class LevelEndTests : GameTest
         Run("win 2");
         Run("wait 2");
         Assert.Same(screen, Top);
-        Assert.True(Part("BlueFlag").gameObject.activeSelf && !Part("Skull").gameObject.activeSelf && Part("NextLevelButton").gameObject.activeSelf);
+        Assert.True(Shown("BlueFlag") && !Shown("Skull") && Shown("NextLevelButton"));
     }
 
     [Fact]

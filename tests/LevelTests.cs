@@ -1,10 +1,10 @@
-using System;
 using System.Linq;
 using peldador.MedievalToyWars;
 using peldador.MedievalToyWars.Views;
 using peldador.NewToyWars.Levels;
 using peldador.NewToyWars.Levels.Identification;
 using peldador.NewToyWars.Loading;
+using peldador.tk2d.Animations;
 using peldador.Utils;
 using peldador.Utils.LayerSystem;
 using peldador.Utils.Pause;
@@ -15,11 +15,11 @@ public class LevelTests : GameTest
 {
     private static AudioSource Music
     {
-        get { return UnityEngine.Object.FindObjectsOfType<AudioSource>().First(source => source.loop); }
+        get { return Object.FindObjectsOfType<AudioSource>().First(source => source.loop); }
     }
 
     [Fact]
-    public void LoadingShowsTheLoadingViewAndBlocksInputUntilTheSceneIsBuilt()
+    public void LoadingShowsTheLoadingViewAndBlocksInputUntilBuilt()
     {
         Load("Level_1_1");
         bool loaded = false;
@@ -27,13 +27,13 @@ public class LevelTests : GameTest
         Program.Wait(0.2f);
         Assert.False(loaded);
         Assert.False(LayerManager.Instance.ListenInputs);
-        Assert.True(UnityEngine.Object.FindObjectOfType<LoadingView>().camera.depth > LayerManager.Instance.GetCurrentMaxDepth());
+        Assert.True(Object.FindObjectOfType<LoadingView>().camera.depth > LayerManager.Instance.GetCurrentMaxDepth());
 
         Program.Settle();
         Assert.True(loaded);
-        Assert.Null(UnityEngine.Object.FindObjectOfType<LoadingView>());
+        Assert.Null(Object.FindObjectOfType<LoadingView>());
         Assert.True(LayerManager.Instance.ListenInputs);
-        Assert.Equal(new LevelIdentification(0, 1), UnityEngine.Object.FindObjectOfType<BaseLevelController>().LevelIdentification);
+        Assert.Equal(new LevelIdentification(0, 1), Object.FindObjectOfType<BaseLevelController>().LevelIdentification);
     }
 
     [Fact]
@@ -116,8 +116,7 @@ public class LevelTests : GameTest
     public void AnAnimationEndsOnceAndRestartsAfterItWasStopped()
     {
         tk2dTextMesh text = new GameObject("Text").AddComponent<tk2dTextMesh>();
-        peldador.tk2d.Animations.Tk2dTextColorAnimation animation = new peldador.tk2d.Animations.Tk2dTextColorAnimation(
-            new[] { 0.5f }, new[] { new Color(0, 0, 0) }, Color.white, false);
+        Tk2dTextColorAnimation animation = new Tk2dTextColorAnimation(new[] { 0.5f }, new[] { new Color(0, 0, 0) }, Color.white, false);
         int ended = 0;
         animation.AnimationEnded += (sender, e) => ended++;
         CodeAnimationManager.Instance.ActivateAnimation(animation, text);

@@ -9,6 +9,8 @@ using Xunit;
 
 public class MapTests : GameTest
 {
+    private static readonly string[] Hud = { "MapIndicatorsView", "Map", "GuiMapView" };
+
     private static string[] LayerNames
     {
         get { return LayerManager.Instance.Layers.Select(l => l.name).ToArray(); }
@@ -16,7 +18,12 @@ public class MapTests : GameTest
 
     private static Vector3 MapCentre
     {
-        get { return Vector3.zero - GameObject.FindObjectsOfType<Transform>().First(t => t.name == "MapRoot").localPosition; }
+        get { return Vector3.zero - Find("MapRoot").localPosition; }
+    }
+
+    private static Transform Find(string name)
+    {
+        return Object.FindObjectsOfType<Transform>().First(t => t.name == name);
     }
 
     private static bool Shows(string name)
@@ -40,12 +47,12 @@ public class MapTests : GameTest
         Run("tap KingChatOk");
         Assert.Equal("KingChatView", Top.name);
         Run("tap KingChatOk");
-        Assert.Equal(new[] { "MapIndicatorsView", "Map", "GuiMapView" }, LayerNames);
+        Assert.Equal(Hud, LayerNames);
         Assert.True(SaveManagerAdditions.ShowedIntroduction());
     }
 
     [Fact]
-    public void DragScrollsTheMapWithinItsBoundsAndATapAfterADragOpensNothing()
+    public void DragScrollsTheMapWithinItsBoundsAndATapAfterItOpensNothing()
     {
         OpenMap();
         Assert.Equal(-9.5f, MapCentre.x, 3);
@@ -56,8 +63,7 @@ public class MapTests : GameTest
         Run("drag -100000 -100000");
         Assert.Equal(new[] { -9.5f, -5.5f }, new[] { MapCentre.x, MapCentre.y });
 
-        Vector3 flag = Camera.FindObjectOfType<peldador.MedievalToyWars.Views.MapView>().camera.WorldToScreenPoint(
-            GameObject.FindObjectsOfType<Transform>().First(t => t.name == "Level_1_1").position);
+        Vector3 flag = Object.FindObjectOfType<MapView>().camera.WorldToScreenPoint(Find("Level_1_1").position);
         Input.QueueTouch(flag, TouchPhase.Began);
         Input.QueueTouch(flag + new Vector3(5, 0, 0), TouchPhase.Moved);
         Input.QueueTouch(flag, TouchPhase.Ended);
@@ -66,7 +72,7 @@ public class MapTests : GameTest
     }
 
     [Fact]
-    public void ATapOnTheFirstFlagClearsTheInstructionAndCountersAndStartsTheLevel()
+    public void TappingTheFirstFlagClearsTheInstructionAndCountersAndStartsIt()
     {
         OpenMap();
         PlayerPrefs.SetInt("SKIP_COUNTER", 2);
@@ -98,7 +104,7 @@ public class MapTests : GameTest
         Run("tap SettingsButton");
         Assert.Equal("SettingsView", Top.name);
         Run("escape");
-        Assert.Equal(new[] { "MapIndicatorsView", "Map", "GuiMapView" }, LayerNames);
+        Assert.Equal(Hud, LayerNames);
 
         Run("tap StoreButton");
         Assert.Equal(new[] { "Iron Helm", "Feathered Cap", "Golden Crown" }, Top.GetComponentsInChildren<tk2dTextMesh>().Select(t => t.text));
@@ -127,7 +133,7 @@ public class MapTests : GameTest
     public void TheDiamondsCounterShowsTheDiamonds()
     {
         OpenMap();
-        Assert.Equal("20", LayerManager.Instance.Layers.Last().GetComponentsInChildren<tk2dTextMesh>().Single().text);
+        Assert.Equal("20", Top.GetComponentsInChildren<tk2dTextMesh>().Single().text);
     }
 
     [Fact]

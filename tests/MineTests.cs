@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using peldador.MedievalToyWars.Views;
 using peldador.Utils;
@@ -12,7 +11,7 @@ public class MineTests : GameTest
 
     private static float MusicVolume
     {
-        get { return UnityEngine.Object.FindObjectsOfType<AudioSource>().First(s => s.loop).volume; }
+        get { return Object.FindObjectsOfType<AudioSource>().First(s => s.loop).volume; }
     }
 
     private void Open(int mine)
@@ -23,7 +22,7 @@ public class MineTests : GameTest
     }
 
     [Fact]
-    public void TheMessageShowsTheRewardAndTimeThenTheKingTypesAndTheAuraGrows()
+    public void ShowsTheRewardAndTimeThenTheKingTypesAndTheAuraGrows()
     {
         Open(2);
         Assert.Equal("50", Text("DiamondQuantity"));
@@ -56,7 +55,7 @@ public class MineTests : GameTest
     [InlineData(1570, "26:10")]
     public void GameHoursCountWholeHoursAndMinutes(int minutes, string shown)
     {
-        Assert.Equal(shown, new TimeSpan(0, minutes, 0).ToGameHoursStringFormat());
+        Assert.Equal(shown, new System.TimeSpan(0, minutes, 0).ToGameHoursStringFormat());
     }
 
     [Fact]

@@ -23,7 +23,7 @@ public class PopupTests : GameTest
 
     private static float X(string name)
     {
-        return Top.GetComponentsInChildren<Transform>().First(t => t.name == name).localPosition.x;
+        return Part(name).localPosition.x;
     }
 
     [Theory]
@@ -36,7 +36,7 @@ public class PopupTests : GameTest
         bool? reported = null;
         NotificationPermissionDialogCreator.ShowDialog(a => reported = a);
         Program.Wait(0.5f);
-        Assert.Equal(new[] { "NO", "YES" }, new[] { "Button0", "Button1" }.Select(b => Top.transform.GetComponentsInChildren<Transform>().First(t => t.name == b).GetComponentInChildren<tk2dTextMesh>().text));
+        Assert.Equal(new[] { "NO", "YES" }, new[] { "Button0", "Button1" }.Select(b => Part(b).GetComponentInChildren<tk2dTextMesh>().text));
 
         Run(answer);
 
@@ -68,7 +68,7 @@ public class PopupTests : GameTest
     {
         Show(PopupType.TwoButtons, 2);
         Assert.True(X("Button0") < 0 && X("Button1") > 0);
-        Assert.DoesNotContain(Top.GetComponentsInChildren<PopupButton>(), b => b.name == "Button2");
+        Assert.Equal(2, Top.GetComponentsInChildren<PopupButton>().Length);
 
         Run("tap Button1");
         Assert.Equal(new[] { "B1" }, mPressed);
@@ -83,7 +83,7 @@ public class PopupTests : GameTest
     }
 
     [Fact]
-    public void OnlyASimpleMessageShowsTheCloseButtonAtOnceAndBackClosesIt()
+    public void OnlyASimpleMessageShowsCloseAtOnceAndBackClosesIt()
     {
         Show(PopupType.TwoButtons, 2);
         Run("escape");
@@ -105,10 +105,10 @@ public class PopupTests : GameTest
     }
 
     [Fact]
-    public void TheCloseButtonTimeoutRevealsItAndASecondCallRestartsTheCountdown()
+    public void CloseButtonTimeoutRevealsItAndASecondCallRestartsIt()
     {
         PopupView popup = Show(PopupType.TwoButtons, 2);
-        GameObject close = popup.GetComponentsInChildren<Transform>(true).First(t => t.name == "CloseButton").gameObject;
+        GameObject close = Part("CloseButton").gameObject;
         popup.SetCloseButtonTimeout(1f);
         Program.Wait(0.6f);
         popup.SetCloseButtonTimeout(1f);

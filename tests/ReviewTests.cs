@@ -2,6 +2,7 @@ using System.Linq;
 using peldador.MedievalToyWars;
 using peldador.MedievalToyWars.Views;
 using peldador.Utils;
+using peldador.Utils.LayerSystem;
 using peldador.Utils.Review;
 using UnityEngine;
 using Xunit;
@@ -22,13 +23,12 @@ public class ReviewTests : GameTest
     }
 
     [Fact]
-    public void TheDialogShowsTheTextUnderTheStarsLaterLeftSureRightAndTheCloseButton()
+    public void TheDialogShowsTextUnderStarsLaterLeftSureRightAndClose()
     {
         Show();
         Assert.Equal(ReviewTextProvider.GetReviewText(), Text("Text"));
         Assert.True(Part("5Stars").position.y > Part("Text").position.y);
-        Assert.Equal("LATER", Part("Button0").GetComponentInChildren<tk2dTextMesh>().text);
-        Assert.Equal("SURE", Part("Button1").GetComponentInChildren<tk2dTextMesh>().text);
+        Assert.Equal(new[] { "LATER", "SURE" }, new[] { "Button0", "Button1" }.Select(b => Part(b).GetComponentInChildren<tk2dTextMesh>().text));
         Assert.True(Part("Button0").position.x < Part("Button1").position.x);
         Assert.True(Part("CloseButton").gameObject.activeSelf);
     }
@@ -38,12 +38,11 @@ public class ReviewTests : GameTest
     {
         Load("Level_1_3");
         Show();
-        string printed = Printed(() => Run("tap Button0"));
-        Assert.Contains("analytics: ClickedReviewButton HigherLevelPlayed=Level_1_3 Choice=Later", printed);
+        Assert.Contains("analytics: ClickedReviewButton HigherLevelPlayed=Level_1_3 Choice=Later", Printed(() => Run("tap Button0")));
         Assert.Null(Top);
         Assert.Equal(ReviewChoice.Later, mChoice);
         Assert.False(SaveManagerAdditions.ShouldNeverOfferReview());
-        Assert.Equal(0, UnityEngine.Object.FindObjectsOfType<tk2dSprite>().Count(s => s.name == "5Stars"));
+        Assert.DoesNotContain(Object.FindObjectsOfType<tk2dSprite>(), s => s.name == "5Stars");
     }
 
     [Fact]
@@ -76,9 +75,9 @@ public class ReviewTests : GameTest
         Show();
         float withStars = Part("Background").gameObject.GetSize().y;
         GameObject plain = ViewLoader.Instance.LoadView(ViewsNames.PopupView);
-        peldador.Utils.LayerSystem.LayerManager.Instance.AddLayerOnTop(plain, true,
+        LayerManager.Instance.AddLayerOnTop(plain, true,
             new PopupDatapack(PopupType.TwoButtons, PopupSizes.Medium, ReviewTextProvider.GetReviewText(), new PopupDatapack.ButtonDefinition("A", null), new PopupDatapack.ButtonDefinition("B", null)));
-        float withoutStars = plain.GetComponentsInChildren<Transform>().First(t => t.name == "Background").gameObject.GetSize().y;
+        float withoutStars = Part("Background").gameObject.GetSize().y;
         Assert.Equal(0.5f - 0.04f + 0.03f, withStars - withoutStars, 3);
     }
 }

@@ -1,8 +1,5 @@
-using System;
-using System.IO;
 using System.Linq;
 using peldador.MedievalToyWars;
-using peldador.MedievalToyWars.InterfaceElements;
 using peldador.MedievalToyWars.Views;
 using peldador.NotificationServices;
 using peldador.Purchasing;
@@ -32,12 +29,11 @@ public class SettingsTests : GameTest
     [Fact]
     public void OpeningPlacesTheAnchoredButtonsUnderMuteAndHidesRestoreAndCleanData()
     {
-        string printed = Printed(() => Open());
-        Assert.Contains("sound: SlideForward", printed);
-        Assert.True(UnityEngine.Object.FindObjectsOfType<AudioSource>().First(s => s.loop).volume < 1f);
+        Assert.Contains("sound: SlideForward", Printed(() => Open()));
+        Assert.True(Object.FindObjectsOfType<AudioSource>().First(s => s.loop).volume < 1f);
         float mute = Part("MuteButton").position.y;
-        Assert.Equal(new[] { mute - 0.34f, mute - 0.68f, mute - 1.02f },
-            new[] { "NotificationButton", "GameCenterButton", "LorriTecButton" }.Select(b => Part(b).position.y), new FloatComparer());
+        Assert.Equal(new[] { 0.34, 0.68, 1.02 },
+            new[] { "NotificationButton", "GameCenterButton", "LorriTecButton" }.Select(b => System.Math.Round(mute - Part(b).position.y, 3)));
         Assert.False(Part("RestorePurchasesButton").gameObject.activeSelf || Part("CleanDataButton").gameObject.activeSelf);
     }
 
@@ -73,7 +69,7 @@ public class SettingsTests : GameTest
         SettingsView view = Open();
         Assert.Contains("sound: SlideBack", Printed(() => Run(close)));
         Assert.True(view == null);
-        Assert.Equal(1f, UnityEngine.Object.FindObjectsOfType<AudioSource>().First(s => s.loop).volume);
+        Assert.Equal(1f, Object.FindObjectsOfType<AudioSource>().First(s => s.loop).volume);
         Assert.False(mReported);
     }
 
@@ -101,12 +97,5 @@ public class SettingsTests : GameTest
         InternalPurchaseManager.BeginRestoringAllPurchases();
         Application.LoadLevel("Map");
         Assert.True(mReported);
-    }
-
-    private class FloatComparer : System.Collections.Generic.IEqualityComparer<float>
-    {
-        public bool Equals(float a, float b) => Math.Abs(a - b) < 0.001f;
-
-        public int GetHashCode(float f) => 0;
     }
 }

@@ -8,13 +8,12 @@ namespace peldador.MedievalToyWars
     {
         private const string HIGHER_LEVEL_PLAYED_KEY = "HigherLevelPlayed";
 
-        /// <summary>The highest level the player has started, or null before the first.</summary>
+        /// <summary>The highest level started, or null.</summary>
         public static LevelIdentification HigherLevelPlayed
         {
             get { return LevelNameProcessor.GetLevelOfSceneName(PlayerPrefs.GetString(HIGHER_LEVEL_PLAYED_KEY)); }
         }
 
-        /// <summary>Saves the scene's level when it is a level higher than any started before.</summary>
         public static void KeepHigherLevelPlayed(string sceneName)
         {
             LevelIdentification level = LevelNameProcessor.GetLevelOfSceneName(sceneName);

@@ -4,11 +4,9 @@ namespace peldador.NewToyWars
 {
     public static class GameConstants
     {
-        /// <summary>The loading text fades to grey and back to white, once a second.</summary>
         public static readonly TimedValues<Color> LOADING_TEXT_ANIMATION_COLORS = new TimedValues<Color>(
             new[] { 0.5f, 0.5f }, new[] { new Color(0.5f, 0.5f, 0.5f), Color.white }, Color.white);
 
-        /// <summary>A star grows from nothing past its size, then settles.</summary>
         public static readonly TimedScales TIME_AND_SCALE_FOR_STARS_IN_GAME_OVER = new TimedScales(
             new[] { 0.2f, 0.1f }, new[] { new Vector3(1.2f, 1.2f, 1), Vector3.one }, new Vector3(0, 0, 1));
 
@@ -21,7 +19,7 @@ namespace peldador.NewToyWars
         public static readonly Color[] LOST_LEVEL_MARK_COLORS = { new Color(0.8f, 0.1f, 0.1f), new Color(0.6f, 0.1f, 0.4f) };
     }
 
-    /// <summary>An animation's steps: the time to reach each value, and the value it starts from.</summary>
+    /// <summary>The time to reach each value, and the value the animation starts from.</summary>
     public class TimedValues<T>
     {
         private readonly float[] mTimes;

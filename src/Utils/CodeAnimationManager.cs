@@ -5,7 +5,6 @@ using UnityEngine;
 
 namespace peldador.Utils
 {
-    /// <summary>Drives the running code animations each frame.</summary>
     public class CodeAnimationManager : MonoSingleton<CodeAnimationManager>
     {
         private readonly List<AbstractCodeAnimation> mRunning = new List<AbstractCodeAnimation>();
@@ -15,7 +14,7 @@ namespace peldador.Utils
             get { return mRunning.Count > 0; }
         }
 
-        /// <summary>Starts the animation from its beginning on the targets (each element is one target).</summary>
+        /// <summary>Starts the animation over; each element is one target.</summary>
         public void ActivateAnimation(AbstractCodeAnimation animation, params object[] targets)
         {
             mRunning.Remove(animation);

@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using System.Reflection;
 using peldador.NewToyWars.Attributes;
 using UnityEngine;
 
@@ -12,26 +12,25 @@ namespace peldador.Utils
 
         public T PopWithoutPoolElement<T>() where T : Component
         {
-            PoolElementDescriptorAttribute descriptor = (PoolElementDescriptorAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(PoolElementDescriptorAttribute));
-            Stack<GameObject> pool;
-            if (!mPools.TryGetValue(descriptor.ResourcePath, out pool))
+            PoolElementDescriptorAttribute descriptor = typeof(T).GetCustomAttribute<PoolElementDescriptorAttribute>();
+            string path = descriptor.ResourcePath;
+            if (!mPools.TryGetValue(path, out Stack<GameObject> pool))
             {
-                pool = mPools[descriptor.ResourcePath] = new Stack<GameObject>();
+                pool = mPools[path] = new Stack<GameObject>();
                 for (int i = 0; i < descriptor.InitialPoolSize; i++)
                 {
-                    pool.Push(NewElement(descriptor.ResourcePath));
+                    pool.Push(NewElement(path));
                 }
             }
 
-            GameObject element = pool.Count > 0 ? pool.Pop() : NewElement(descriptor.ResourcePath);
+            GameObject element = pool.Count > 0 ? pool.Pop() : NewElement(path);
             element.SetActive(true);
             return element.GetComponent<T>();
         }
 
         public void Push(GameObject element)
         {
-            string path;
-            if (mOwners.TryGetValue(element, out path) && !mPools[path].Contains(element))
+            if (mOwners.TryGetValue(element, out string path) && !mPools[path].Contains(element))
             {
                 element.SetActive(false);
                 mPools[path].Push(element);

@@ -5,10 +5,7 @@ namespace peldador.Ads
 {
     public enum InterstitialVerificationResult { CanShow, NoInterstitialCached }
 
-    public class VideoResult
-    {
-        public bool Success;
-    }
+    public class VideoResult { public bool Success; }
 
     public static class AdsManager
     {

@@ -16,21 +16,13 @@ public static class Time
         deltaTime = seconds;
         Input.NextFrame();
         List<MonoBehaviour> live = Object.FindObjectsOfType<MonoBehaviour>().ToList();
-        foreach (MonoBehaviour b in live.Where(b => !b.mStarted).ToList())
-        {
-            b.mStarted = true;
-            Send(b, "Start");
-        }
-
+        foreach (MonoBehaviour b in live.Where(b => !b.mStarted).ToList()) { b.mStarted = true; Send(b, "Start"); }
         live.ForEach(b => Send(b, "Update"));
     }
 
     private static void Send(MonoBehaviour b, string message)
     {
-        if (b != null && b.enabled && b.gameObject.activeInHierarchy)
-        {
-            b.SendMessage(message);
-        }
+        if (b != null && b.enabled && b.gameObject.activeInHierarchy) b.SendMessage(message);
     }
 }
 
@@ -97,11 +89,7 @@ public static class Application
         Tell("OnLevelWasLoaded");
     }
 
-    public static void Quit()
-    {
-        Debug.Log("quit asked");
-        Tell("OnApplicationQuit");
-    }
+    public static void Quit() { Debug.Log("quit asked"); Tell("OnApplicationQuit"); }
 
     public static void OpenURL(string url) => Debug.Log("open URL " + url);
 
@@ -123,10 +111,7 @@ public class AudioSource : Behaviour
 
     public void PlayOneShot(AudioClip sound)
     {
-        if (!mute)
-        {
-            Debug.Log("sound: " + sound.name);
-        }
+        if (!mute) Debug.Log("sound: " + sound.name);
     }
 }
 

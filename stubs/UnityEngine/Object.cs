@@ -28,16 +28,8 @@ public class Object
 
     public static void Destroy(Object obj)
     {
-        if (obj is GameObject go && go != null)
-        {
-            go.DestroyTree(go.activeInHierarchy);
-            go.transform.parent?.mChildren.Remove(go.transform);
-        }
-        else if (obj is MonoBehaviour b && b != null)
-        {
-            b.Retire(b.gameObject.activeInHierarchy);
-            b.gameObject.mComponents.Remove(b);
-        }
+        if (obj is GameObject go && go != null) { go.DestroyTree(go.activeInHierarchy); go.transform.parent?.mChildren.Remove(go.transform); }
+        else if (obj is MonoBehaviour b && b != null) { b.Retire(b.gameObject.activeInHierarchy); b.gameObject.mComponents.Remove(b); }
     }
 
     public static void DontDestroyOnLoad(Object target) => (target as GameObject ?? ((Component)target).gameObject).mKeptOnLoad = true;
@@ -60,10 +52,7 @@ public sealed class GameObject : Object
     {
         this.name = name;
         mComponents.Add(transform = new Transform { gameObject = this });
-        if (mActiveSelf = live)
-        {
-            sLive.Add(this);
-        }
+        if (mActiveSelf = live) sLive.Add(this);
     }
 
     public Transform transform { get; }
@@ -75,10 +64,7 @@ public sealed class GameObject : Object
     {
         bool wasActive = activeInHierarchy;
         mActiveSelf = value;
-        if (wasActive != activeInHierarchy)
-        {
-            Propagate(!wasActive);
-        }
+        if (wasActive != activeInHierarchy) Propagate(!wasActive);
     }
 
     public T AddComponent<T>() where T : Component
@@ -113,14 +99,12 @@ public sealed class GameObject : Object
 
     internal void DestroyTree(bool active)
     {
-        if (!mDestroyed)
-        {
-            mComponents.OfType<MonoBehaviour>().ToList().ForEach(b => b.Retire(active));
-            transform.mChildren.ToList().ForEach(c => c.gameObject.DestroyTree(active && c.gameObject.mActiveSelf));
-            mComponents.ForEach(c => c.mDestroyed = true);
-            mDestroyed = true;
-            sLive.Remove(this);
-        }
+        if (mDestroyed) return;
+        mComponents.OfType<MonoBehaviour>().ToList().ForEach(b => b.Retire(active));
+        transform.mChildren.ToList().ForEach(c => c.gameObject.DestroyTree(active && c.gameObject.mActiveSelf));
+        mComponents.ForEach(c => c.mDestroyed = true);
+        mDestroyed = true;
+        sLive.Remove(this);
     }
 }
 
@@ -147,42 +131,20 @@ public class MonoBehaviour : Behaviour
 
     internal void Wake()
     {
-        if (!mAwoken)
-        {
-            mAwoken = true;
-            SendMessage("Awake");
-        }
-
-        if (enabled && !mDestroyed)
-        {
-            SendMessage("OnEnable");
-        }
+        if (!mAwoken) { mAwoken = true; SendMessage("Awake"); }
+        if (enabled && !mDestroyed) SendMessage("OnEnable");
     }
 
     internal void Activate(bool active)
     {
-        if (active)
-        {
-            Wake();
-        }
-        else if (mAwoken && enabled)
-        {
-            SendMessage("OnDisable");
-        }
+        if (active) Wake();
+        else if (mAwoken && enabled) SendMessage("OnDisable");
     }
 
     internal void Retire(bool active)
     {
-        if (active)
-        {
-            Activate(false);
-        }
-
-        if (mAwoken)
-        {
-            SendMessage("OnDestroy");
-        }
-
+        if (active) Activate(false);
+        if (mAwoken) SendMessage("OnDestroy");
         mDestroyed = true;
     }
 
@@ -193,10 +155,7 @@ public class MonoBehaviour : Behaviour
         if (!sMessages.TryGetValue(key, out MethodInfo method))
         {
             for (Type type = GetType(); method == null && type != typeof(MonoBehaviour); type = type.BaseType)
-            {
                 method = type.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-            }
-
             sMessages[key] = method;
         }
 

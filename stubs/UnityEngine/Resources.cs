@@ -35,18 +35,8 @@ internal class Prefab
         Prefab prefab = new Prefab();
         GameObject go = prefab.Build(root, null);
         foreach ((Component component, JsonElement values) in prefab.mMembers)
-        {
-            foreach (JsonProperty member in values.EnumerateObject())
-            {
-                prefab.Set(component, member);
-            }
-        }
-
-        if (go.activeInHierarchy)
-        {
-            go.Propagate(true);
-        }
-
+            foreach (JsonProperty member in values.EnumerateObject()) prefab.Set(component, member);
+        if (go.activeInHierarchy) go.Propagate(true);
         return go;
     }
 
@@ -54,16 +44,9 @@ internal class Prefab
     {
         string name = node.GetProperty("name").GetString();
         GameObject go = mByName[name] = new GameObject(name);
-        if (node.TryGetProperty("active", out JsonElement value) && !value.GetBoolean())
-        {
-            go.SetActive(false);
-        }
-
+        if (node.TryGetProperty("active", out JsonElement value) && !value.GetBoolean()) go.SetActive(false);
         go.transform.parent = parent;
-        if (node.TryGetProperty("position", out value))
-        {
-            go.transform.localPosition = (Vector3)Convert(value, typeof(Vector3));
-        }
+        if (node.TryGetProperty("position", out value)) go.transform.localPosition = (Vector3)Convert(value, typeof(Vector3));
 
         foreach (JsonProperty component in node.TryGetProperty("components", out value) ? value.EnumerateObject() : default)
         {
@@ -71,11 +54,7 @@ internal class Prefab
             mMembers.Add((go.AddComponentQuietly(type), component.Value));
         }
 
-        foreach (JsonElement child in node.TryGetProperty("children", out value) ? value.EnumerateArray() : default)
-        {
-            Build(child, go.transform);
-        }
-
+        foreach (JsonElement child in node.TryGetProperty("children", out value) ? value.EnumerateArray() : default) Build(child, go.transform);
         return go;
     }
 
@@ -84,17 +63,8 @@ internal class Prefab
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         for (Type type = component.GetType(); type != null; type = type.BaseType)
         {
-            if (type.GetField(member.Name, flags) is FieldInfo field)
-            {
-                field.SetValue(component, Convert(member.Value, field.FieldType));
-                return;
-            }
-
-            if (type.GetProperty(member.Name, flags) is PropertyInfo property)
-            {
-                property.SetValue(component, Convert(member.Value, property.PropertyType));
-                return;
-            }
+            if (type.GetField(member.Name, flags) is FieldInfo field) { field.SetValue(component, Convert(member.Value, field.FieldType)); return; }
+            if (type.GetProperty(member.Name, flags) is PropertyInfo property) { property.SetValue(component, Convert(member.Value, property.PropertyType)); return; }
         }
 
         throw new MissingFieldException(component.GetType().Name, member.Name);

@@ -2,11 +2,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class tk2dSpriteDefinition
-{
-    public string name;
-    public Vector2 texelSize = new Vector2(0.01f, 0.01f);
-}
+public class tk2dSpriteDefinition { public string name; public Vector2 texelSize = new Vector2(0.01f, 0.01f); }
 
 public class tk2dSpriteCollectionData
 {
@@ -21,21 +17,13 @@ public class tk2dSpriteCollectionData
 
     public int GetSpriteIdByName(string spriteName)
     {
-        if (!spriteDefinitions.Exists(d => d.name == spriteName))
-        {
-            spriteDefinitions.Add(new tk2dSpriteDefinition { name = spriteName });
-        }
-
+        if (!spriteDefinitions.Exists(d => d.name == spriteName)) spriteDefinitions.Add(new tk2dSpriteDefinition { name = spriteName });
         return spriteDefinitions.FindIndex(d => d.name == spriteName);
     }
 
     public tk2dSpriteDefinition GetDefinition(int id)
     {
-        while (spriteDefinitions.Count <= id)
-        {
-            spriteDefinitions.Add(new tk2dSpriteDefinition { name = "sprite" + spriteDefinitions.Count });
-        }
-
+        while (spriteDefinitions.Count <= id) spriteDefinitions.Add(new tk2dSpriteDefinition { name = "sprite" + spriteDefinitions.Count });
         return spriteDefinitions[id];
     }
 }
@@ -59,11 +47,7 @@ public class tk2dBaseSprite : MonoBehaviour
     public bool SetSprite(int newSpriteId) => (mSpriteId = newSpriteId) >= 0;
     public bool SetSprite(string spriteName) => SetSprite(Collection.GetSpriteIdByName(spriteName));
 
-    public bool SetSprite(tk2dSpriteCollectionData newCollection, string spriteName)
-    {
-        mCollection = newCollection;
-        return SetSprite(spriteName);
-    }
+    public bool SetSprite(tk2dSpriteCollectionData newCollection, string spriteName) { mCollection = newCollection; return SetSprite(spriteName); }
 
     // Local, centred on the sprite's position.
     public virtual Bounds GetBounds() => new Bounds(Vector3.zero, new Vector3(size.x * scale.x, size.y * scale.y, 0));

@@ -3,7 +3,6 @@ using peldador.Analytics;
 
 namespace peldador.MedievalToyWars.Analytics
 {
-    /// <summary>An event for the analytics: its name and parameters.</summary>
     public abstract class AnalyticsEvent
     {
         protected AnalyticsEvent(string name)

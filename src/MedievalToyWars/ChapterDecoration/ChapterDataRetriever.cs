@@ -2,7 +2,6 @@ using peldador.NewToyWars.Levels.Identification;
 
 namespace peldador.MedievalToyWars.ChapterDecoration
 {
-    /// <summary>Each chapter's art: its coin background in the GUI atlas and its own gameplay collection (blank placeholders).</summary>
     public static class ChapterDataRetriever
     {
         public static string GetCoinBackgroundName(LevelIdentification level)

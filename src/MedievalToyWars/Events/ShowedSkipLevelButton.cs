@@ -5,7 +5,6 @@ using peldador.NewToyWars.Levels.Identification;
 
 namespace peldador.MedievalToyWars.Events
 {
-    /// <summary>A skip button was shown: whether and how the level was skipped.</summary>
     public class ShowedSkipLevelButton : AnalyticsEvent
     {
         private ShowedSkipLevelButton(LevelIdentification level, string skippedWith) : base("ShowedSkipLevelButton")

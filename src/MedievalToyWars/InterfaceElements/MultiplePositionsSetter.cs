@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace peldador.MedievalToyWars.InterfaceElements
 {
-    /// <summary>Places its objects at one of its groups of positions: _positions holds each group's positions, one an object, group after group.</summary>
+    /// <summary>_positions holds each group's positions, one an object, group after group.</summary>
     public class MultiplePositionsSetter : MonoBehaviour
     {
         [SerializeField]
@@ -26,10 +26,9 @@ namespace peldador.MedievalToyWars.InterfaceElements
         }
     }
 
-    /// <summary>The coin that shines in the chapter's colours.</summary>
     public class ShinningCoin : MonoBehaviour
     {
-        /// <summary>The level whose chapter the coin shines for.</summary>
+        /// <summary>Any level of the chapter.</summary>
         public LevelIdentification ChapterId
         {
             set { GetComponent<tk2dBaseSprite>().SetSprite("coin_shine_" + (value.ChapterId + 1)); }

@@ -60,11 +60,9 @@ namespace peldador.MedievalToyWars.Map
     {
         public static readonly MapElementAnimationSetter Instance = new MapElementAnimationSetter();
 
-        private readonly List<Type> mPending = new List<Type>();
-
         public bool HasAnyAnimationPending()
         {
-            return mPending.Count > 0;
+            return false;
         }
     }
 }

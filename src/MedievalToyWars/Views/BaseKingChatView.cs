@@ -25,7 +25,7 @@ namespace peldador.MedievalToyWars.Views
         public override void OnDataPackReceived(object dataPack)
         {
             OnDataPackReceived(dataPack, KingChat);
-            RegisterButtonAction(KingChat.OkButton.name, (i) => { }, (i) => { KingChat.OnOkClicked(); });
+            RegisterButtonAction(KingChat.OkButton.name, i => { }, i => KingChat.OnOkClicked());
         }
 
         public override bool OnEscapeKeyDown()

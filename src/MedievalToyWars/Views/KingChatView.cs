@@ -48,7 +48,7 @@ namespace peldador.MedievalToyWars.Views
 
         private void Dismiss()
         {
-            LayerManager.Instance.RemoveLayer(gameObject, false, true);
+            LayerManager.Instance.RemoveLayer(gameObject, false);
             mOnDismissed();
         }
     }

@@ -12,7 +12,7 @@ namespace peldador.MedievalToyWars.Views
         public int Id { get; private set; }
     }
 
-    /// <summary>An opened mine: the diamonds it gives each time it fills, how long it takes, and what runs when the message closes.</summary>
+    /// <summary>An opened mine: the diamonds it gives each time it fills, and how often.</summary>
     public class MineUnlockDatapack
     {
         public MineUnlockDatapack(MineIdentification mineIdentification, int quantityToReward, int minutesToUnlock, Action onCloseAction)

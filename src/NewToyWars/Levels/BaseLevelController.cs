@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using peldador.MedievalToyWars.Views;
 using peldador.NewToyWars.Databases;
 using peldador.NewToyWars.Levels.Identification;
@@ -9,7 +8,7 @@ using UnityEngine;
 
 namespace peldador.NewToyWars.Levels
 {
-    /// <summary>Sits on a level scene's root and knows the level from the scene's name; the battle itself is not part of this code.</summary>
+    /// <summary>Knows its level from the scene's name; the battle itself is not part of this code.</summary>
     public class BaseLevelController : MonoBehaviour
     {
         public LevelIdentification LevelIdentification { get; private set; }
@@ -19,13 +18,12 @@ namespace peldador.NewToyWars.Levels
             LevelIdentification = LevelNameProcessor.GetLevelOfSceneName(Application.loadedLevelName);
         }
 
-        /// <summary>What the level's pause button does: the pause menu on top, for this level.</summary>
         public void ShowPauseMenu()
         {
             LayerManager.Instance.AddLayerOnTop(ViewLoader.Instance.LoadView(ViewsNames.PauseView), true, this);
         }
 
-        /// <summary>What the battle's end does: a win is recorded, then the end-of-level screen shows.</summary>
+        /// <summary>A win is recorded before the end-of-level screen shows.</summary>
         public void EndLevel(bool won, NumberOfStars stars)
         {
             if (won)
@@ -33,13 +31,11 @@ namespace peldador.NewToyWars.Levels
                 LevelStateManager.CompleteLevel(LevelIdentification, (int)stars);
             }
 
-            List<LevelIdentification> chapterLevels = ChaptersDatabase.GetChapter(LevelIdentification).GetAllLevels();
-            int next = chapterLevels.IndexOf(LevelIdentification) + 1;
-            LevelEndedView view = PoolManager.Instance.PopWithoutPoolElement<LevelEndedView>();
-            LayerManager.Instance.AddLayerOnTop(view.gameObject, true, new LevelEndedDatapack(won, LevelIdentification, next < chapterLevels.Count ? chapterLevels[next] : null, stars));
+            LevelIdentification next = ChaptersDatabase.GetNextLevel(LevelIdentification);
+            LayerManager.Instance.AddLayerOnTop(PoolManager.Instance.PopWithoutPoolElement<LevelEndedView>().gameObject, true, new LevelEndedDatapack(won, LevelIdentification, next != null && next.ChapterId == LevelIdentification.ChapterId ? next : null, stars));
         }
 
-        /// <summary>What a skip does: the level counts as passed and the next level loads, the map after the last.</summary>
+        /// <summary>The level counts as passed; the map loads after the last level.</summary>
         public void SkipLevel()
         {
             LevelStateManager.CompleteLevel(LevelIdentification, 0);

@@ -17,8 +17,8 @@ namespace peldador.NewToyWars.Levels
     public enum NumberOfStars
     {
         One = 1,
-        Two = 2,
-        Three = 3
+        Two,
+        Three
     }
 
     public class LevelProgress
@@ -31,11 +31,11 @@ namespace peldador.NewToyWars.Levels
 
         public LevelStates LevelState { get; private set; }
 
-        /// <summary>The best stars won in the level.</summary>
+        /// <summary>The best won so far.</summary>
         public int Stars { get; private set; }
     }
 
-    /// <summary>The levels' states and best stars, saved. The game's first level is unlocked from the start.</summary>
+    /// <summary>The game's first level is unlocked from the start.</summary>
     public static class LevelStateManager
     {
         public static LevelProgress GetLevelState(LevelIdentification level)
@@ -44,10 +44,7 @@ namespace peldador.NewToyWars.Levels
             return new LevelProgress((LevelStates)Enum.Parse(typeof(LevelStates), PlayerPrefs.GetString(Key(level, "State"), first.ToString())), PlayerPrefs.GetInt(Key(level, "Stars")));
         }
 
-        /// <summary>
-        /// The level counts as passed: completed, its best stars kept, and the next level unlocked, its
-        /// flag animation queued for the map when it is new.
-        /// </summary>
+        /// <summary>The next level is unlocked, with its flag animation when new.</summary>
         public static void CompleteLevel(LevelIdentification level, int stars)
         {
             PlayerPrefs.SetString(Key(level, "State"), LevelStates.Completed.ToString());

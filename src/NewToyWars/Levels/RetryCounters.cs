@@ -4,10 +4,8 @@ using UnityEngine;
 
 namespace peldador.NewToyWars.Levels
 {
-    /// <summary>Counts retries toward thresholds, saved.</summary>
     public class RetryCounter
     {
-        /// <summary>Each counter's threshold of retries.</summary>
         private static readonly Dictionary<string, int> THRESHOLDS = new Dictionary<string, int> { { "SKIP_COUNTER", 3 }, { "INTERSTITIAL_COUNTER", 2 } };
 
         public void ClearAllCounters()
@@ -43,7 +41,7 @@ namespace peldador.NewToyWars.Levels
     {
         public static readonly RetryCounter LevelRetryCounter = new RetryCounter();
 
-        /// <summary>A loss of the level counts toward every threshold (the counters start again when a level is entered from the map).</summary>
+        /// <summary>A loss counts toward every threshold.</summary>
         public static void CountOnLevelRetry(LevelIdentification level)
         {
             LevelRetryCounter.CountRetry();

@@ -22,10 +22,10 @@ namespace peldador.NewToyWars.Loading
 
     public static class LoadingManager
     {
-        /// <summary>How long a scene takes to load, in game time.</summary>
+        /// <summary>In game time.</summary>
         public const float LOADING_TIME = 0.5f;
 
-        /// <summary>Shows the loading view while the scene loads; once it is built, onLoaded runs and the view closes.</summary>
+        /// <summary>Once the scene is built, onLoaded runs and the loading view closes.</summary>
         public static void LoadAnotherScene(string sceneName, Action onLoaded = null)
         {
             LoadingManagerAdditions.KeepHigherLevelPlayed(sceneName);
@@ -34,11 +34,7 @@ namespace peldador.NewToyWars.Loading
             GameTimeScheduler.Schedule(GameTimeScheduler.ScheduleType.Normal, () =>
             {
                 Application.LoadLevel(sceneName);
-                if (onLoaded != null)
-                {
-                    onLoaded();
-                }
-
+                onLoaded?.Invoke();
                 loadingView.Close();
             }, 1, LOADING_TIME);
         }

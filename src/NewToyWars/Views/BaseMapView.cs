@@ -77,7 +77,6 @@ namespace peldador.NewToyWars.Views
             return true;
         }
 
-        /// <summary>A finished player is no longer counted when the finish hook runs.</summary>
         protected void PlayAnimations()
         {
             List<LevelIdentification> pending = FlagAnimationSetter.Instance.PendingAnimations;
@@ -137,10 +136,10 @@ namespace peldador.NewToyWars.Views
             LevelShortcut shortcut = mShortcuts[level] = flag.GetComponent<LevelShortcut>();
             shortcut.Identification = level;
             flag.SetActive(!FlagAnimationSetter.Instance.PendingAnimations.Contains(level));
-            RegisterButtonAction(flag.name, (i) => { }, (i) => { OnLevelShortcutClicked(shortcut); });
+            RegisterButtonAction(flag.name, i => { }, i => OnLevelShortcutClicked(shortcut));
         }
 
-        /// <summary>Keeps the camera's centre (the opposite of the area's position) inside the bounds.</summary>
+        /// <summary>Keeps the camera's centre (the area's position negated) inside the bounds.</summary>
         private void Scroll(Vector3 delta)
         {
             Vector3 centre = Vector3.zero - (RootScrollingArea.transform.localPosition + delta);

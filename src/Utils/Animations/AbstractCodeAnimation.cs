@@ -4,9 +4,8 @@ using System.Linq;
 namespace peldador.Utils.Animations
 {
     /// <summary>
-    /// An animation driven by the CodeAnimationManager through steps: times[i] is the time to reach the
-    /// step's value i from the one before (the first value before step 0). A looping one starts over;
-    /// another raises AnimationEnded once, at its end. It can be started again after it ended or was stopped.
+    /// Steps: times[i] is the time to reach value i from the one before (the first value before step 0). A looping
+    /// animation starts over; another raises AnimationEnded once. It can start again after it ended or was stopped.
     /// </summary>
     public abstract class AbstractCodeAnimation
     {
@@ -31,7 +30,7 @@ namespace peldador.Utils.Animations
             Apply(0, 0f);
         }
 
-        /// <summary>Moves the animation on; returns whether it has ended.</summary>
+        /// <summary>Returns whether the animation has ended.</summary>
         internal bool Advance(float seconds)
         {
             float total = mTimes.Sum();
@@ -49,13 +48,10 @@ namespace peldador.Utils.Animations
 
         internal void RaiseAnimationEnded()
         {
-            if (AnimationEnded != null)
-            {
-                AnimationEnded(this, new AnimationEndedEventArgs(this));
-            }
+            AnimationEnded?.Invoke(this, new AnimationEndedEventArgs(this));
         }
 
-        /// <summary>Shows the targets part of the way (0 to 1) from the value before the step to the step's value.</summary>
+        /// <summary>progress: 0 to 1, from the value before the step to the step's value.</summary>
         protected abstract void Apply(int step, float progress);
 
         public class AnimationEndedEventArgs : EventArgs

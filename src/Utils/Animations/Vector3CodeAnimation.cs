@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace peldador.Utils.Animations
 {
-    /// <summary>An animation of a vector value of its targets, from the first value through the values.</summary>
     public abstract class Vector3CodeAnimation : AbstractCodeAnimation
     {
         private readonly Vector3[] mValues;

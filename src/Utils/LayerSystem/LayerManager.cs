@@ -12,12 +12,7 @@ namespace peldador.Utils.LayerSystem
 
         private readonly List<Layer> mLayers = new List<Layer>();
 
-        public LayerManager()
-        {
-            ListenInputs = true;
-        }
-
-        public bool ListenInputs { get; set; }
+        public bool ListenInputs { get; set; } = true;
 
         /// <summary>Bottom to top.</summary>
         public IEnumerable<GameObject> Layers
@@ -50,7 +45,6 @@ namespace peldador.Utils.LayerSystem
             return mLayers.Select(layer => layer.Object.GetComponent<Camera>()).Where(c => c != null).Select(c => c.depth).DefaultIfEmpty(0f).Max();
         }
 
-        /// <param name="blocksInputDuringEffect">Whether no layer gets input while this one's effect runs.</param>
         public void AddLayerOnTop(GameObject layer, bool showFade = true, object dataPack = null, bool withEffect = true, bool blocksInputDuringEffect = true)
         {
             Camera layerCamera = layer.GetComponent<Camera>();
@@ -74,7 +68,7 @@ namespace peldador.Utils.LayerSystem
             }
         }
 
-        /// <summary>A layer with a destroy method of its own (pooled) is never destroyed here.</summary>
+        /// <summary>A pooled layer (with its own destroy method) is never destroyed here.</summary>
         public void RemoveLayer(GameObject layer, bool showFade = true, bool destroy = true)
         {
             Layer entry = mLayers.FirstOrDefault(l => l.Object == layer && !l.Removing);
