@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Linq;
 using System.Text;
 using peldador.MedievalToyWars;
+using peldador.MedievalToyWars.Store;
 using peldador.MedievalToyWars.Views;
 using peldador.NewToyWars.Levels;
 using peldador.NewToyWars.Loading;
@@ -87,6 +88,11 @@ public static class Program
                 LayerManager.Instance.AddLayerOnTop(ViewLoader.Instance.LoadView(ViewsNames.MineUnlockView), true,
                     new MineUnlockDatapack(new MineIdentification(mine[0]), mine[1], mine[2], () => Console.WriteLine("mine close action ran")));
                 break;
+            case "sale":
+                SaleDatapack sale = new SaleDatapack(HatStoreItem.ALL.First(hat => hat.StoreAlias == argument), bought => Console.WriteLine("sale closed, bought: " + bought), words[2] == "first");
+                Console.WriteLine("sale can show: " + SaleView.CanShow(sale));
+                LayerManager.Instance.AddLayerOnTop(ViewLoader.Instance.LoadView(ViewsNames.SaleView), true, sale);
+                break;
             case "pause":
             case "win":
             case "lose":
@@ -106,7 +112,7 @@ public static class Program
 
                 break;
             default:
-                Console.WriteLine("commands: tap NAME, escape, drag DX DY, wait SECONDS, notifications, hourglass on|off, pause, win STARS, lose, mine ID REWARD MINUTES");
+                Console.WriteLine("commands: tap NAME, escape, drag DX DY, wait SECONDS, notifications, hourglass on|off, pause, win STARS, lose, mine ID REWARD MINUTES, sale ALIAS first|last");
                 break;
         }
 

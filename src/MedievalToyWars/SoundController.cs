@@ -1,3 +1,4 @@
+using peldador.MedievalToyWars.Store;
 using peldador.Utils;
 using UnityEngine;
 
@@ -53,6 +54,11 @@ namespace peldador.MedievalToyWars
         public static void PlayGameEndedSound(bool won)
         {
             Play(won ? "Win" : "Lose");
+        }
+
+        public static void PlayEquipSound(SkinStoreItem item)
+        {
+            Play("Equip");
         }
 
         public static void PlaySlideEffect(bool forward)

@@ -1,4 +1,6 @@
+using peldador.NewToyWars.Finance.Shopping;
 using peldador.NewToyWars.Store;
+using UnityEngine;
 
 namespace peldador.MedievalToyWars.Store
 {
@@ -14,6 +16,19 @@ namespace peldador.MedievalToyWars.Store
         public string StoreAlias { get; private set; }
 
         public string Name { get; private set; }
+
+        /// <summary>Equips the skin when the player owns it, saved; reports whether it did.</summary>
+        public bool UseSkin()
+        {
+            DurableGood good = ShoppingManager.SearchBuyableGood<DurableGood>(StoreAlias);
+            if (good == null || !ShoppingManager.IsDurableGoodBuyed(good))
+            {
+                return false;
+            }
+
+            PlayerPrefs.SetString("EquippedSkin", StoreAlias);
+            return true;
+        }
     }
 
     public class HatStoreItem : SkinStoreItem

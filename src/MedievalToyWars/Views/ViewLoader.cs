@@ -10,7 +10,8 @@ namespace peldador.MedievalToyWars.Views
         GuiMapView,
         KingChatView,
         StoreView,
-        MineUnlockView
+        MineUnlockView,
+        SaleView
     }
 
     /// <summary>Makes a view from its prefab, Prefabs/Views/NAME in Resources.</summary>
