@@ -45,6 +45,10 @@ namespace peldador.Utils.LayerSystem
             return mLayers.Select(layer => layer.Object.GetComponent<Camera>()).Where(c => c != null).Select(c => c.depth).DefaultIfEmpty(0f).Max();
         }
 
+        /// <summary>
+        /// Calls OnDataPackReceived, OnStart, OnLayerEffectStarted(false), then OnLayerEffectFinished(false) after the
+        /// show effect (at once without one). A fade dims the layers below and keeps touches from them.
+        /// </summary>
         public void AddLayerOnTop(GameObject layer, bool showFade = true, object dataPack = null, bool withEffect = true, bool blocksInputDuringEffect = true)
         {
             Camera layerCamera = layer.GetComponent<Camera>();
@@ -68,7 +72,10 @@ namespace peldador.Utils.LayerSystem
             }
         }
 
-        /// <summary>A pooled layer (with its own destroy method) is never destroyed here.</summary>
+        /// <summary>
+        /// Calls OnLayerEffectStarted(true), then after the removal effect OnLayerEffectFinished(true), then destroys
+        /// when asked; a pooled layer (with its own destroy method) is never destroyed here.
+        /// </summary>
         public void RemoveLayer(GameObject layer, bool showFade = true, bool destroy = true)
         {
             Layer entry = mLayers.FirstOrDefault(l => l.Object == layer && !l.Removing);
