@@ -100,6 +100,9 @@ public class LevelEndTests : GameTest
         Assert.Single(printed.Split('\n'), l => l.Contains("SkippedWith=Diamonds"));
         Assert.Equal("Level_1_3", Application.loadedLevelName);
         Assert.Equal(LevelStates.Completed, LevelStateManager.GetLevelState(new LevelIdentification(0, 1)).LevelState);
+        Run("lose");
+        Run("wait 1");
+        Assert.False(Shown("SkipButton"));
     }
 
     [Fact]

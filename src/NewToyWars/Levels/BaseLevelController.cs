@@ -35,10 +35,11 @@ namespace peldador.NewToyWars.Levels
             LayerManager.Instance.AddLayerOnTop(PoolManager.Instance.PopWithoutPoolElement<LevelEndedView>().gameObject, true, new LevelEndedDatapack(won, LevelIdentification, next != null && next.ChapterId == LevelIdentification.ChapterId ? next : null, stars));
         }
 
-        /// <summary>The level counts as passed; the map loads after the last level.</summary>
+        /// <summary>The level counts as passed and the retry counters start again; the map loads after the last level.</summary>
         public void SkipLevel()
         {
             LevelStateManager.CompleteLevel(LevelIdentification, 0);
+            RetryCounters.LevelRetryCounter.ClearAllCounters();
             LevelIdentification next = ChaptersDatabase.GetNextLevel(LevelIdentification);
             LoadingManager.LoadAnotherScene(next != null ? LevelNameProcessor.GetSceneNameOfLevel(next) : Scenes.Map.ToString());
         }
