@@ -476,6 +476,12 @@ namespace peldador.MedievalToyWars.Views
 			{
 				LevelEndedMessageCentral.Instance.DeliverAllMessagesAndClear();
 			}
+			else if (mNeedsToShowInterstitial)
+			{
+				// The planned interstitial shows first; the buttons appear when it closes.
+				mNeedsToShowInterstitial = false;
+				AdsManager.ShowInterstitial(ShowHiddenAdvanceButtons);
+			}
 			else
 			{
 				// Video rewards are never offered here, so the buttons are shown straight away.

@@ -1,4 +1,5 @@
 using System.Linq;
+using peldador.Ads;
 using peldador.MedievalToyWars.Views;
 using peldador.NewToyWars;
 using peldador.NewToyWars.Levels;
@@ -22,9 +23,11 @@ public class LevelEndTests : GameTest
         }
 
         Load("Level_1_2");
-        string printed = Printed(() => Run("lose"));
-        Run("wait 1");
-        return printed;
+        return Printed(() =>
+        {
+            Run("lose");
+            Run("wait 1");
+        });
     }
 
     [Theory]
@@ -105,10 +108,15 @@ public class LevelEndTests : GameTest
         Assert.False(Shown("SkipButton"));
     }
 
-    [Fact]
-    public void AtTheInterstitialThresholdALossLogsItAndTheButtonsStillShow()
+    [Theory]
+    [InlineData(false, "analytics: TimeToShowInterstitial")]
+    [InlineData(true, "ad: interstitial")]
+    public void AtTheInterstitialThresholdALossShowsOrLogsItThenTheButtons(bool cached, string expected)
     {
-        Assert.Contains("analytics: TimeToShowInterstitial", Lose(3));
+        AdsManager.InterstitialCached = cached;
+        string printed = Lose(3);
+        AdsManager.InterstitialCached = false;
+        Assert.Contains(expected, printed);
         Assert.True(Shown("RetryButton") && Shown("MapButton"));
         Assert.False(RetryCounters.LevelRetryCounter.IsCounterReached("INTERSTITIAL_COUNTER"));
         Assert.False(Shown("SkipButton"));
