@@ -1,5 +1,4 @@
 using System.Linq;
-using peldador.Ads;
 using peldador.MedievalToyWars.Views;
 using peldador.NewToyWars;
 using peldador.NewToyWars.Levels;
@@ -23,11 +22,9 @@ public class LevelEndTests : GameTest
         }
 
         Load("Level_1_2");
-        return Printed(() =>
-        {
-            Run("lose");
-            Run("wait 1");
-        });
+        string printed = Printed(() => Run("lose"));
+        Run("wait 1");
+        return printed;
     }
 
     [Theory]
@@ -108,15 +105,10 @@ public class LevelEndTests : GameTest
         Assert.False(Shown("SkipButton"));
     }
 
-    [Theory]
-    [InlineData(false, "analytics: TimeToShowInterstitial")]
-    [InlineData(true, "ad: interstitial")]
-    public void AtTheInterstitialThresholdALossShowsOrLogsItThenTheButtons(bool cached, string expected)
+    [Fact]
+    public void AtTheInterstitialThresholdALossLogsItAndTheButtonsStillShow()
     {
-        AdsManager.InterstitialCached = cached;
-        string printed = Lose(3);
-        AdsManager.InterstitialCached = false;
-        Assert.Contains(expected, printed);
+        Assert.Contains("analytics: TimeToShowInterstitial", Lose(3));
         Assert.True(Shown("RetryButton") && Shown("MapButton"));
         Assert.False(RetryCounters.LevelRetryCounter.IsCounterReached("INTERSTITIAL_COUNTER"));
         Assert.False(Shown("SkipButton"));

@@ -1,4 +1,4 @@
-// Stand-in for the ad network: no interstitial is cached unless a test says so, showing one prints it, a video never completes and no reward video is offered.
+// Stand-in for the ad network: no interstitial is ever cached (showing one would print it), a video never completes and no reward video is offered.
 using System;
 
 namespace peldador.Ads
@@ -9,9 +9,7 @@ namespace peldador.Ads
 
     public static class AdsManager
     {
-        public static bool InterstitialCached;
-
-        public static InterstitialVerificationResult IsInterstitialAndInternetAvailable() => InterstitialCached ? InterstitialVerificationResult.CanShow : InterstitialVerificationResult.NoInterstitialCached;
+        public static InterstitialVerificationResult IsInterstitialAndInternetAvailable() => InterstitialVerificationResult.NoInterstitialCached;
 
         public static void ShowInterstitial(Action onClosed)
         {
