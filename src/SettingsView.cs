@@ -121,7 +121,7 @@ namespace peldador.MedievalToyWars.Views
             //Getting all AnchoredPositioningBehaviour and ordering them by the Y axis. They must start in descending order. Also, we reverse them at the end.
             var anchors = _muteButton.transform.parent.GetComponentsInChildren<AnchoredPositioningBehaviour>()
                                                       .Where((AnchoredPositioningBehaviour anchor) => anchor != _muteAnchor)
-                                                      .NewOrderBy((AnchoredPositioningBehaviour anchor) => anchor.Offset.y)
+                                                      .OrderBy((AnchoredPositioningBehaviour anchor) => anchor.Offset.y)
                                                       .Reverse()
                                                       .ToArray();
 
