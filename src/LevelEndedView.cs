@@ -126,7 +126,7 @@ namespace peldador.MedievalToyWars.Views
 
 		private List<GameObject> mButtons = new List<GameObject>();
 
-		private bool _mHasWon;
+		private bool mHasWon;
 		private bool mNeedsToShowReward;
 		private bool mNeedsToShowInterstitial;
 		private bool mAdvanceButtonsHidden;
@@ -160,7 +160,7 @@ namespace peldador.MedievalToyWars.Views
 
 		public bool HasWon
 		{
-			get { return _mHasWon; }
+			get { return mHasWon; }
 		}
 
 		#endregion
@@ -183,7 +183,7 @@ namespace peldador.MedievalToyWars.Views
 				// skip and interstitial thresholds.
 				Close(false);
 				
-				if (_mHasWon)
+				if (mHasWon)
 				{
 					RetryCounters.LevelRetryCounter.ClearAllCounters();
 				}
@@ -369,9 +369,9 @@ namespace peldador.MedievalToyWars.Views
 			
 			// Victory takes the aura from the chapter collection and the mark from the GUI atlas.
 			// Defeat does the opposite.
-			_auraBackground.SetSprite(_mHasWon ? collection : mGuiElementsSpriteCollection, _mHasWon ? "gradiente_gamwin" : "gradiente_gameover");
+			_auraBackground.SetSprite(mHasWon ? collection : mGuiElementsSpriteCollection, mHasWon ? "gradiente_gamwin" : "gradiente_gameover");
 		
-			_mark.SetSprite(_mHasWon ? mGuiElementsSpriteCollection : collection, _mHasWon ? "won_mark" : "lost_mark");
+			_mark.SetSprite(mHasWon ? mGuiElementsSpriteCollection : collection, mHasWon ? "won_mark" : "lost_mark");
 		}
 		
 		private void PlayNextLevel()
@@ -453,7 +453,7 @@ namespace peldador.MedievalToyWars.Views
 				EvaluateExit();
 			}
 			
-			if (_mHasWon)
+			if (mHasWon)
 			{
 				if (mStars.Count > 0)
 				{
@@ -544,14 +544,14 @@ namespace peldador.MedievalToyWars.Views
             var levelEndedDatapack = (LevelEndedDatapack) dataPack;
 			mLayerExited = false;
 			mWillSkip = false;
-			_mHasWon = levelEndedDatapack.Won;
+			mHasWon = levelEndedDatapack.Won;
 			mCurrentLevelIdentification = levelEndedDatapack.LevelIdentification;
 
 			var state = LevelStateManager.GetLevelState(mCurrentLevelIdentification);
 			
 			// The skip button appears only on a loss of a level not yet completed, after the skip
 			// retry threshold. consumeAdvance is false, so checking does not use up the counter.
-			mShowedSkipButton = !_mHasWon && (int)state.LevelState < (int)LevelStates.Completed
+			mShowedSkipButton = !mHasWon && (int)state.LevelState < (int)LevelStates.Completed
 				&& RetryCounters.LevelRetryCounter.IsCounterReached("SKIP_COUNTER", consumeAdvance: false);
 
 			_skullPositionSetter.SetPositionsOfGroup(((mShowedSkipButton ? FlagContainerPositions.WithSkipButton : FlagContainerPositions.WithoutSkipButton)).ToString());
@@ -566,7 +566,7 @@ namespace peldador.MedievalToyWars.Views
 				_skipVideoIcon.gameObject.SetActive(mSkipMode == SkipButtonMode.Video);
 			}
 			
-			if (!_mHasWon)
+			if (!mHasWon)
 			{
 				// Grows the red flag to fit the skip button, or restores the height read in Awake.
 				_redFlagBackground.dimensions = new Vector2(_redFlagBackground.dimensions.x, mShowedSkipButton ? RED_FLAG_BACKGROUND_SKIP_HEIGHT : mRedFlagBackgroundOriginalHeight);
@@ -583,7 +583,7 @@ namespace peldador.MedievalToyWars.Views
 			// as 1.
 			_levelIdentifierTextMesh.text = LocalizationManager.GetText("INTERFACE", "LEVEL_NAME_TEXT").ToUpperInvariant() + " " + (idx + 1);
 				
-			if (_mHasWon)
+			if (mHasWon)
 			{
 				_levelIdentifierTextMesh.color = GameConstants.WON_LEVEL_MARK_COLOR;
 			}
@@ -594,9 +594,9 @@ namespace peldador.MedievalToyWars.Views
 			
 			SetNumberOfStarsCollected();
 
-			_blueFlagBackground.SetActive(_mHasWon);
-			_redFlagBackground.gameObject.SetActive(!_mHasWon);
-			_skull.gameObject.SetActive(!_mHasWon);
+			_blueFlagBackground.SetActive(mHasWon);
+			_redFlagBackground.gameObject.SetActive(!mHasWon);
+			_skull.gameObject.SetActive(!mHasWon);
 			_leftStar.gameObject.SetActive(false);
 			_rightStar.gameObject.SetActive(false);
 			_middleStar.gameObject.SetActive(false);
@@ -607,7 +607,7 @@ namespace peldador.MedievalToyWars.Views
 			// messages take precedence and reveal the buttons when they are done.
 			if (!LevelEndedMessageCentral.Instance.HasMessages)
 			{
-				if (!_mHasWon && RetryCounters.LevelRetryCounter.IsCounterReached("INTERSTITIAL_COUNTER"))
+				if (!mHasWon && RetryCounters.LevelRetryCounter.IsCounterReached("INTERSTITIAL_COUNTER"))
 				{
 					InterstitialVerificationResult result = AdsManager.IsInterstitialAndInternetAvailable();
 					if (result == InterstitialVerificationResult.CanShow)
@@ -620,13 +620,13 @@ namespace peldador.MedievalToyWars.Views
 					}
 				}
 				
-				mNeedsToShowReward = _mHasWon && (VideoRewardManager.CanShow());
+				mNeedsToShowReward = mHasWon && (VideoRewardManager.CanShow());
 			}
 			
 			
 			// Setup stars for victory
 			
-			if (_mHasWon)
+			if (mHasWon)
 			{
 				mStars = new List<tk2dBaseSprite>();
 				switch (levelEndedDatapack.NumberOfStars)
@@ -685,7 +685,7 @@ namespace peldador.MedievalToyWars.Views
 
 			// The map button shows a warning while an unlock is pending, or after a win with no
 			// next level.
-			_mapSprite.SetSprite((int)(UnlockAdvisor.IsPending || _mHasWon && (mNextLevelIdentification == null || isLastLevel) ? MapButtonSpriteKeys.UnlockWarning : MapButtonSpriteKeys.Normal));
+			_mapSprite.SetSprite((int)(UnlockAdvisor.IsPending || mHasWon && (mNextLevelIdentification == null || isLastLevel) ? MapButtonSpriteKeys.UnlockWarning : MapButtonSpriteKeys.Normal));
 			
 			GameOverButtonsPositionsGroups buttonPositionsGroup = GameOverButtonsPositionsGroups.CanGoToNextLevel;
 
@@ -728,7 +728,7 @@ namespace peldador.MedievalToyWars.Views
 				mButtons.ForEach(button => button.SetActive(false));
 			}
 			
-			SoundController.PlayGameEndedSound(_mHasWon);
+			SoundController.PlayGameEndedSound(mHasWon);
 		}
 
 		/// <summary>
@@ -757,7 +757,7 @@ namespace peldador.MedievalToyWars.Views
 			}
 			else
 			{
-				if (_mHasWon)
+				if (mHasWon)
 				{
 					RunScaleAnimationForFirstStar();
 				}

@@ -45,7 +45,7 @@ namespace peldador.MedievalToyWars.Views
             }
         }
 
-        private Bounds _mBoundsOfMap;
+        private Bounds mBoundsOfMap;
 
         /// <summary>
         /// The bounds of the map;
@@ -54,7 +54,7 @@ namespace peldador.MedievalToyWars.Views
         {
             get
             {
-                return this._mBoundsOfMap;
+                return this.mBoundsOfMap;
             }
         }
 
@@ -86,7 +86,7 @@ namespace peldador.MedievalToyWars.Views
 
             // Bounds is built from centre and size, so the centre is the bottom-right corner plus
             // half the size; above that is a size of (80, 48) centred at (-49.5, -29.5).
-            this._mBoundsOfMap = new Bounds(trueBottomRight + new Vector2(trueSize.x / 2.0f, trueSize.y / 2.0f), trueSize);
+            this.mBoundsOfMap = new Bounds(trueBottomRight + new Vector2(trueSize.x / 2.0f, trueSize.y / 2.0f), trueSize);
 
             StoreView.OnCloseStore += this.OnCloseStore;
             SettingsView.OnCloseSettings += this.OnCloseSettings;

@@ -115,8 +115,8 @@ namespace peldador.MedievalToyWars.Views
             // MinutesToUnlock is read as minutes; for example 90 becomes a 1 h 30 min span before
             // game-hours formatting.
             TimeSpan unlockSpan = new TimeSpan(0, receivedDataPack.MinutesToUnlock, 0);
-            string formattedUnlockSpen = unlockSpan.ToGameHoursStringFormat();
-            string textToFormat = LocalizationManager.GetText("INTERFACE", "EACH_TEXT") + " " + formattedUnlockSpen + " " + LocalizationManager.GetText("INTERFACE", "HOURS_TEXT");
+            string formattedUnlockSpan = unlockSpan.ToGameHoursStringFormat();
+            string textToFormat = LocalizationManager.GetText("INTERFACE", "EACH_TEXT") + " " + formattedUnlockSpan + " " + LocalizationManager.GetText("INTERFACE", "HOURS_TEXT");
             TextMeshFormatter.FormatTextMeshFollowingTemplate(new Tk2dTextMeshContainer(this._unlockedTimeText), textToFormat.ToUpperInvariant(), true);
 
             // The close action is assigned a second time with the same value.

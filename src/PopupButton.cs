@@ -6,8 +6,8 @@ namespace peldador.MedievalToyWars.Views
     {
         #region Fields
 
-        private tk2dTextMesh _mTextMesh;
-        private tk2dSlicedSprite _mBackground;
+        private tk2dTextMesh mTextMesh;
+        private tk2dSlicedSprite mBackground;
 
         #endregion Fields
 
@@ -20,7 +20,7 @@ namespace peldador.MedievalToyWars.Views
         {
             get
             {
-                return this._mTextMesh;
+                return this.mTextMesh;
             }
         }
 
@@ -28,7 +28,7 @@ namespace peldador.MedievalToyWars.Views
         {
             get
             {
-                return this._mBackground;
+                return this.mBackground;
             }
         }
 
@@ -41,8 +41,8 @@ namespace peldador.MedievalToyWars.Views
         /// </summary>
         private void Awake()
         {
-            this._mTextMesh = this.GetComponentInChildren<tk2dTextMesh>();
-            this._mBackground = this.GetComponentInChildren<tk2dSlicedSprite>();
+            this.mTextMesh = this.GetComponentInChildren<tk2dTextMesh>();
+            this.mBackground = this.GetComponentInChildren<tk2dSlicedSprite>();
         }
         #endregion
     }

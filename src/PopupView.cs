@@ -232,24 +232,24 @@ namespace peldador.MedievalToyWars.Views
 
             _closeButton.transform.localPosition = new Vector3(backgroundSizeAfter.x / 2, backgroundSizeAfter.y / 2, _closeButton.transform.localPosition.z);
 
-            var usedButtonsCount = popupData.PopupType;
+            var popupType = popupData.PopupType;
 
             // TwoButtons hides only the last button; any other type except ThreeButtons hides them
             // all.
-            if (usedButtonsCount != PopupType.ThreeButtons)
+            if (popupType != PopupType.ThreeButtons)
             {
-                for (int i = _buttons.Length - 1; i >= (usedButtonsCount == PopupType.TwoButtons ? _buttons.Length - 1 : 0); i--)
+                for (int i = _buttons.Length - 1; i >= (popupType == PopupType.TwoButtons ? _buttons.Length - 1 : 0); i--)
                 {
                     _buttons[i].gameObject.SetActive(false);
                 }
             }
 
-            if (usedButtonsCount == PopupType.TwoButtons || usedButtonsCount == PopupType.ThreeButtons)
+            if (popupType == PopupType.TwoButtons || popupType == PopupType.ThreeButtons)
             {
                 List<PopupButton> usedButtons = new List<PopupButton>();
                 // popupData.Buttons must have at least two or three entries to match the type,
                 // otherwise the index goes out of range.
-                for (int i = 0; i < (usedButtonsCount == PopupType.TwoButtons ? 2 : 3); i++)
+                for (int i = 0; i < (popupType == PopupType.TwoButtons ? 2 : 3); i++)
                 {
                     var button = _buttons[i];
                     usedButtons.Add(button);
@@ -272,13 +272,13 @@ namespace peldador.MedievalToyWars.Views
                     float newButtonPosition = _popupBackground.transform.localPosition.y - backgroundSizeAfter.y / 2 - buttonDistanceToEdge;
 
                     float newButtonHorizontalPosition = 0f;
-                    if (usedButtonsCount == PopupType.TwoButtons)
+                    if (popupType == PopupType.TwoButtons)
                     {
                         // Two buttons sit either side of the centre, half a collider width plus
                         // 0.01 apart from it.
                         newButtonHorizontalPosition = (buttonCollider.size.x / 2 + 0.01f) * (i == 0 ? -1 : 1);
                     }
-                    else if (usedButtonsCount == PopupType.ThreeButtons)
+                    else if (popupType == PopupType.ThreeButtons)
                     {
                         if (i == 1)
                         {

@@ -7,8 +7,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-using ObjectToInstanciate = UnityEngine.Object;
-
 namespace peldador.MedievalToyWars.Views
 {
     /// <summary>
@@ -60,7 +58,7 @@ namespace peldador.MedievalToyWars.Views
             buttons.Add(new PopupDatapack.ButtonDefinition(LocalizationManager.GetText("INTERFACE", "SURE_TEXT").ToUpperInvariant(), OnYesClick));
 
             PopupDatapack data = new PopupDatapack(PopupType.TwoButtons, PopupSizes.Medium, ReviewTextProvider.GetReviewText(), OnCloseAction, buttons.ToArray());
-            GameObject starsGameObject = (GameObject)ObjectToInstanciate.Instantiate(Resources.Load<GameObject>(FIVE_STARS_PREFAB_PATH));
+            GameObject starsGameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>(FIVE_STARS_PREFAB_PATH));
             data.AddSubview(starsGameObject, SubviewPosition.Top, STARS_Z_POSITION, STARS_BEFORE_MARGIN, STARS_AFTER_MARGIN);
 
             LayerManager.Instance.AddLayerOnTop(sReviewView, true, data);

@@ -197,11 +197,11 @@ namespace peldador.MedievalToyWars.Views
             // prices are known; an empty price means the store did not return one.
             if (durableGood != null && !ShoppingManager.IsDurableGoodBuyed(durableGood))
             {
-                string nomalPrice;
+                string normalPrice;
                 string salePrice;
-                GetPrices(item.StoreAlias, out nomalPrice, out salePrice);
+                GetPrices(item.StoreAlias, out normalPrice, out salePrice);
 
-                return !string.IsNullOrEmpty(nomalPrice) && !string.IsNullOrEmpty(salePrice);
+                return !string.IsNullOrEmpty(normalPrice) && !string.IsNullOrEmpty(salePrice);
             }
             return false;
         }
