@@ -232,7 +232,7 @@ namespace peldador.MedievalToyWars.Views
 			// The price is rounded to a whole number for display. For example, 4.6 diamonds shows
 			// as 5.
 			int diamondPriceAmount = Mathf.RoundToInt(ShoppingManagerExtensions.GetPriceInDiamonds(ShopPackages.Skip.ToString()).Amount);
-			(new Tk2dTextMeshContainer(_skipPriceText)).FormatTextMeshFollowingTemplate(diamondPriceAmount.ToString(), true);
+			new Tk2dTextMeshContainer(_skipPriceText).FormatTextMeshFollowingTemplate(diamondPriceAmount.ToString(), true);
 		}
 
 		public override void OnStart()
@@ -431,7 +431,7 @@ namespace peldador.MedievalToyWars.Views
 				positions.Add(mBottomSkullPosition);
 			}
 			
-			Vector3 firstPosition =  removing ? mBottomSkullPosition : mTopSkullPosition;
+			Vector3 firstPosition = removing ? mBottomSkullPosition : mTopSkullPosition;
 			
 			var skullAnimation = new GameobjectLocalPositionAnimation(times.ToArray(),
 				positions.ToArray(),
@@ -485,11 +485,7 @@ namespace peldador.MedievalToyWars.Views
 			else
 			{
 				// Video rewards are never offered here, so the buttons are shown straight away.
-				var canShowVideo = false;
-				if (!canShowVideo)
-				{
-					ShowHiddenAdvanceButtons();
-				}
+				ShowHiddenAdvanceButtons();
 			}
 		}
 		
@@ -551,11 +547,11 @@ namespace peldador.MedievalToyWars.Views
 			
 			// The skip button appears only on a loss of a level not yet completed, after the skip
 			// retry threshold. consumeAdvance is false, so checking does not use up the counter.
-			mShowedSkipButton = !mHasWon && (int)state.LevelState < (int)LevelStates.Completed
+			mShowedSkipButton = !mHasWon && state.LevelState < LevelStates.Completed
 				&& RetryCounters.LevelRetryCounter.IsCounterReached("SKIP_COUNTER", consumeAdvance: false);
 
-			_skullPositionSetter.SetPositionsOfGroup(((mShowedSkipButton ? FlagContainerPositions.WithSkipButton : FlagContainerPositions.WithoutSkipButton)).ToString());
-			_flagContainerPositionSetter.SetPositionsOfGroup(((mShowedSkipButton ? FlagContainerPositions.WithSkipButton : FlagContainerPositions.WithoutSkipButton)).ToString());
+			_skullPositionSetter.SetPositionsOfGroup((mShowedSkipButton ? FlagContainerPositions.WithSkipButton : FlagContainerPositions.WithoutSkipButton).ToString());
+			_flagContainerPositionSetter.SetPositionsOfGroup((mShowedSkipButton ? FlagContainerPositions.WithSkipButton : FlagContainerPositions.WithoutSkipButton).ToString());
 
 			_skipButton.SetActive(mShowedSkipButton);
 			if (mShowedSkipButton)
@@ -620,7 +616,7 @@ namespace peldador.MedievalToyWars.Views
 					}
 				}
 				
-				mNeedsToShowReward = mHasWon && (VideoRewardManager.CanShow());
+				mNeedsToShowReward = mHasWon && VideoRewardManager.CanShow();
 			}
 			
 			
@@ -667,7 +663,7 @@ namespace peldador.MedievalToyWars.Views
 			}
 			else
 			{
-				Vector3 screenSize = base.camera.GetOrtographicDrawingSize();
+				Vector3 screenSize = camera.GetOrtographicDrawingSize();
 				Vector3 skullSize = _skull.gameObject.GetSize();
 				
 				mBottomSkullPosition = _skull.transform.localPosition;
@@ -680,12 +676,11 @@ namespace peldador.MedievalToyWars.Views
 				_skull.transform.localPosition = mTopSkullPosition;
 			}
 			
-			bool isLastLevel = false;
-            _nextLevelButton.SetActive(mNextLevelIdentification != null && !UnlockAdvisor.IsPending && !isLastLevel);
+            _nextLevelButton.SetActive(mNextLevelIdentification != null && !UnlockAdvisor.IsPending);
 
 			// The map button shows a warning while an unlock is pending, or after a win with no
 			// next level.
-			_mapSprite.SetSprite((int)(UnlockAdvisor.IsPending || mHasWon && (mNextLevelIdentification == null || isLastLevel) ? MapButtonSpriteKeys.UnlockWarning : MapButtonSpriteKeys.Normal));
+			_mapSprite.SetSprite((int)(UnlockAdvisor.IsPending || mHasWon && mNextLevelIdentification == null ? MapButtonSpriteKeys.UnlockWarning : MapButtonSpriteKeys.Normal));
 			
 			GameOverButtonsPositionsGroups buttonPositionsGroup = GameOverButtonsPositionsGroups.CanGoToNextLevel;
 
