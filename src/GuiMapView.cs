@@ -96,15 +96,9 @@ namespace peldador.MedievalToyWars.Views
 			{
 				// A null choice means the dialog closed without an answer; the button is hidden
 				// only when the player picked Sure.
-				if (reviewChoice.HasValue)
+				if (reviewChoice == ReviewChoice.Sure)
 				{
-					if (reviewChoice == ReviewChoice.Sure)
-					{
-						if (reviewChoice.HasValue)
-						{
-							_reviewButton.SetActive(false);
-						}
-					}
+					_reviewButton.SetActive(false);
 				}
 			});
 		}

@@ -174,14 +174,9 @@ namespace peldador.MedievalToyWars.Views
         /// </summary>
         private void ReleaseInteractivity()
         {
-            Action action = () =>
-            {
-                this.SetVisibilityOfHud(true);
+            this.SetVisibilityOfHud(true);
 
-                this.TryToAddFirstSessionClosedTheGameOrOpenedFirstLevelListener();
-            };
-
-            action();
+            this.TryToAddFirstSessionClosedTheGameOrOpenedFirstLevelListener();
         }
 
         private void SetVisibilityOfHud(bool isVisible)
@@ -214,9 +209,7 @@ namespace peldador.MedievalToyWars.Views
             if (!SaveManagerAdditions.BroadcastedFirstSessionClosedTheGameOrOpenedLevel())
             {
                 // Only one listener is created even if interactivity is released several times.
-                FirstSessionClosedTheGameOrOpenedFirstLevelListener firstSessionClosedTheGameOrOpenedFirstLevelListener = UnityEngine.Object.FindObjectOfType<FirstSessionClosedTheGameOrOpenedFirstLevelListener>();
-
-                if (firstSessionClosedTheGameOrOpenedFirstLevelListener == null)
+                if (UnityEngine.Object.FindObjectOfType<FirstSessionClosedTheGameOrOpenedFirstLevelListener>() == null)
                 {
                     FirstSessionClosedTheGameOrOpenedFirstLevelListener.Create();
                 }
@@ -253,9 +246,7 @@ namespace peldador.MedievalToyWars.Views
         protected override void OnLevelShortcutClicked(LevelShortcut levelShortcut)
         {
             SoundController.PlayFlagClick();
-            LevelIdentification levelIdentification = levelShortcut.Identification;
-
-            this.OpenLevel(levelIdentification);
+            this.OpenLevel(levelShortcut.Identification);
         }
 
         private void OpenLevel(LevelIdentification levelIdentification)
