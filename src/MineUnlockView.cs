@@ -119,9 +119,6 @@ namespace peldador.MedievalToyWars.Views
             string textToFormat = LocalizationManager.GetText("INTERFACE", "EACH_TEXT") + " " + formattedUnlockSpan + " " + LocalizationManager.GetText("INTERFACE", "HOURS_TEXT");
             TextMeshFormatter.FormatTextMeshFollowingTemplate(new Tk2dTextMeshContainer(this._unlockedTimeText), textToFormat.ToUpperInvariant(), true);
 
-            // The close action is assigned a second time with the same value.
-            this.mOnCloseAction = receivedDataPack.OnCloseAction;
-
             //Put the king chat in the King's chat anchor gameObject
             kingChat.transform.parent = this._chatAnchor.transform;
             kingChat.transform.localPosition = Vector3.zero;

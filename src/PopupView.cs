@@ -72,7 +72,7 @@ namespace peldador.MedievalToyWars.Views
                 GameTimeScheduler.RemoveAll(ShowCloseButton);
             }
 
-            _closeButton.gameObject.SetActive(isVisible);
+            _closeButton.SetActive(isVisible);
         }
 
         public void SetCloseButtonTimeout(float time)
@@ -118,8 +118,6 @@ namespace peldador.MedievalToyWars.Views
             {
                 foreach (PopupButton button in mUsedButtons)
                 {
-                    BoxCollider buttonCollider = button.GetComponent<BoxCollider>();
-
                     // Each button keeps its distance below the background's bottom edge: the gap
                     // is measured against the old size and applied to the new one.
                     float buttonDistanceToEdge = _popupBackground.transform.localPosition.y - backgroundSizeBefore.y / 2 - button.transform.localPosition.y;
@@ -159,7 +157,7 @@ namespace peldador.MedievalToyWars.Views
             switch (position)
             {
                 case SubviewPosition.Top:
-                    textYPosition = (textHeight) / 2f;
+                    textYPosition = textHeight / 2f;
                     // Top: the text fills the lower part and the subview sits above it after
                     // AfterMargin. Positions are measured from the bottom and then shifted down by
                     // half the total so the block is centred.
@@ -168,7 +166,7 @@ namespace peldador.MedievalToyWars.Views
                 case SubviewPosition.Bottom:
                     // Bottom: the subview comes first after BeforeMargin, then the text after
                     // AfterMargin.
-                    viewYPosition = subViewData.BeforeMargin + (subViewYSize) / 2f;
+                    viewYPosition = subViewData.BeforeMargin + subViewYSize / 2f;
                     textYPosition = subViewData.BeforeMargin + subViewYSize + subViewData.AfterMargin + textHeight / 2f;
                     break;
             }

@@ -58,7 +58,7 @@ namespace peldador.MedievalToyWars.Views
             buttons.Add(new PopupDatapack.ButtonDefinition(LocalizationManager.GetText("INTERFACE", "SURE_TEXT").ToUpperInvariant(), OnYesClick));
 
             PopupDatapack data = new PopupDatapack(PopupType.TwoButtons, PopupSizes.Medium, ReviewTextProvider.GetReviewText(), OnCloseAction, buttons.ToArray());
-            GameObject starsGameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>(FIVE_STARS_PREFAB_PATH));
+            GameObject starsGameObject = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(FIVE_STARS_PREFAB_PATH));
             data.AddSubview(starsGameObject, SubviewPosition.Top, STARS_Z_POSITION, STARS_BEFORE_MARGIN, STARS_AFTER_MARGIN);
 
             LayerManager.Instance.AddLayerOnTop(sReviewView, true, data);

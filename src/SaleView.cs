@@ -170,11 +170,10 @@ namespace peldador.MedievalToyWars.Views
 
             string titleTemplate = LocalizationManager.GetText("INTERFACE", titleKey);
 
-            TextMeshFormatter.FormatTextMeshFollowingTemplate(new Tk2dTextMeshContainer(_saleText), LocalizationManager.GetText("INTERFACE", (popupData.IsFirstTime ? "SALE_FIRST_TIME_TEXT" : "SALE_LAST_TIME_TEXT")).ToUpperInvariant(), true);
+            TextMeshFormatter.FormatTextMeshFollowingTemplate(new Tk2dTextMeshContainer(_saleText), LocalizationManager.GetText("INTERFACE", popupData.IsFirstTime ? "SALE_FIRST_TIME_TEXT" : "SALE_LAST_TIME_TEXT").ToUpperInvariant(), true);
             TextMeshFormatter.FormatTextMeshFollowingTemplate(new Tk2dTextMeshContainer(_skinTitle), string.Format(titleTemplate, mStoreItem.Name).ToUpperInvariant(), true);
 
-            IBuyableItem item = mStoreItem;
-            mStoreItemAlias = item.StoreAlias;
+            mStoreItemAlias = mStoreItem.StoreAlias;
             mPromotionalStoreItemAlias = GetSaleAlias(mStoreItemAlias);
 
             string normalPrice;
