@@ -173,7 +173,8 @@ namespace peldador.MedievalToyWars.Views
             TextMeshFormatter.FormatTextMeshFollowingTemplate(new Tk2dTextMeshContainer(_saleText), LocalizationManager.GetText("INTERFACE", popupData.IsFirstTime ? "SALE_FIRST_TIME_TEXT" : "SALE_LAST_TIME_TEXT").ToUpperInvariant(), true);
             TextMeshFormatter.FormatTextMeshFollowingTemplate(new Tk2dTextMeshContainer(_skinTitle), string.Format(titleTemplate, mStoreItem.Name).ToUpperInvariant(), true);
 
-            mStoreItemAlias = mStoreItem.StoreAlias;
+            IBuyableItem item = mStoreItem;
+            mStoreItemAlias = item.StoreAlias;
             mPromotionalStoreItemAlias = GetSaleAlias(mStoreItemAlias);
 
             string normalPrice;
@@ -196,11 +197,11 @@ namespace peldador.MedievalToyWars.Views
             // prices are known; an empty price means the store did not return one.
             if (durableGood != null && !ShoppingManager.IsDurableGoodBuyed(durableGood))
             {
-                string normalPrice;
+                string nomalPrice;
                 string salePrice;
-                GetPrices(item.StoreAlias, out normalPrice, out salePrice);
+                GetPrices(item.StoreAlias, out nomalPrice, out salePrice);
 
-                return !string.IsNullOrEmpty(normalPrice) && !string.IsNullOrEmpty(salePrice);
+                return !string.IsNullOrEmpty(nomalPrice) && !string.IsNullOrEmpty(salePrice);
             }
             return false;
         }
